@@ -1,0 +1,78 @@
+using UnityEngine;
+
+/// <summary>
+/// Event codes passed to OccurEventActionMessage handlers such as VIPSprite.
+/// </summary>
+public enum ActionEventMessage
+{
+    None,
+
+    ActionEnd,
+    AttackTag,
+    AttackTarget,
+    BeginAttack,
+    ChangeEssence,
+    ChangeHP,
+    ChangeMP,
+    CounterAttackTag,
+    CriticalAttack,
+    CriticalDamageEnd,
+    DeadEnd,
+    DamageEnd,
+    DamageStart,
+    DeadEvade,
+    EndTurn,
+    ExplosionEssence,
+    FirstBeginAttack,
+    FirstDamage,
+    FirstKillStart,
+    KillStart,
+    KillEnd,
+    Rest,
+    SkillTarget,
+    StartTurn,
+    StartGame,
+    Stun,
+    BattleEnd,
+    AlertStart,
+    AllPlayerTeamDead,
+    AllEnemyTeamDead,
+    ClickTile,
+    MoveComplete,
+    StartPlayerTurn,
+    EndBattle,
+    AddTeamMate,
+    EndSelectButton,
+    SelectButton1,
+    SelectButton2,
+    SelectButton3,
+    SelectButton4,
+    SelectButton5,
+    Gen,
+    ClickButton,
+    ClickMessageOKButton,
+    RecieveQuestReward,
+    RecieveAchivementReward,
+    ChatSkip,
+    EndTalkDialog,
+    EndChatEffect,
+    JoinActionEnd,
+    CompleteStage,
+    FailStage,
+    CompleteQuest,
+
+    CompleteInputPanel,
+    UnitLevelUp,
+    GainItem,
+    /// <summary>
+    /// VIPSprite refreshes its badge on this message.
+    /// </summary>
+    UseItem,
+    CompleteArbeit,
+    MeetMasu,
+    UnlockJob,
+    ChangeDay,
+    ReviewEnd,
+
+    Max,
+}

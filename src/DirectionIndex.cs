@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Kinds of direction step.
+/// </summary>
+public enum DirectionIndex
+{
+    None,
+
+    Effect,
+    Sound,
+    LTrail,
+    RTrail,
+    Event,
+    Camera,
+
+    Max,
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// The Attach variants are separate values from their plain counterparts.
+/// </summary>
+public enum EffectAttachIndex
+{
+    None,
+
+    Attacker,
+    Defender,
+    Weapon,
+
+    AttackerAttach,
+    DefenderAttach,
+    WeaponAttach
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Item grades from lowest to highest.
+/// </summary>
+public enum ItemGrade
+{
+	None,
+
+	Normal,
+	High,
+	Highest,
+    Unique,
+    Legend,
+
+	Max
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SkillActionBuff : SkillActionBase 
+{	
+	public override bool IsTargetIsEnemy()
+	{			
+		return false;
+	}
+}

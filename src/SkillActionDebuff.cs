@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SkillActionDebuff : SkillActionBase 
+{	
+	public override bool IsTargetIsEnemy()
+	{			
+		return true;
+	}
+}

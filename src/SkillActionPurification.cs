@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SkillActionPurification : SkillActionBase 
+{
+	public override bool IsTargetIsEnemy()
+	{			
+		return false;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SkillActionRecoveryMp : SkillActionBase 
+{	
+	public override bool IsTargetIsEnemy()
+	{			
+		return false;
+	}
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Ways essence is spent.
+/// </summary>
+public enum UseEssenceIndex
+{
+	None,
+
+	UseDamage,
+
+	Max,
+}

@@ -50,7 +50,7 @@ public class AccumStatBuff : BuffEffectBase
 
 		// Removes the stored total, not the per-stack value, so several stacks are undone by one
 		// call.
-		m_ownerStat.EndBuffStatus(m_buffData._statIndex, m_accumValue);
+		m_ownerStat.EndBuffStatus(m_buffData._statIndex, -m_accumValue);
 
 		SetBuffAlarmEffect(m_buffData._statIndex, -m_accumValue);
 

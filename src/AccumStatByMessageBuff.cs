@@ -13,7 +13,7 @@ public class AccumStatByMessageBuff : BuffEffectBase
 	{
 		base.EndBuff(purification);
 
-		m_ownerStat.EndBuffStatus(m_buffData._statIndex, m_accumValue);
+		m_ownerStat.EndBuffStatus(m_buffData._statIndex, -m_accumValue);
 
 		SetBuffAlarmEffect(m_buffData._statIndex, -m_accumValue);
 		

@@ -23,7 +23,7 @@ public class AchiveUnlockJob : AchiveBase
 	{
 		currNum = -1;
 
-		for( UnitType i = UnitType.Defender; i < UnitType.End - 1; ++i )
+		for( UnitType i = UnitType.Defender; i < UnitType.Max - 1; ++i )
 		{
 			bool isUnlock = UserInfo.Instance.playerData.LoadEnablePlayerType( i );
 

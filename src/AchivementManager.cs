@@ -22,7 +22,7 @@ public class AchivementManager : FFMonoBehaviour
 		instance = this;
 
 		// Needs UserInfo and ScriptManager to be loaded before this Awake runs.
-		for( AchiveIndex i = AchiveIndex.TutorialClear; i < AchiveIndex.End; ++i )
+		for( AchiveIndex i = AchiveIndex.TutorialClear; i < AchiveIndex.Max; ++i )
 		{
 			int clearIndex = UserInfo.Instance.achivementData.LoadCompleteAchivement( i ) + 1;
 			AchiveScript index = ScriptManager.Instance.GetAchiveScript( i );

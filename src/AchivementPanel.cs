@@ -100,7 +100,7 @@ public class AchivementPanel : GuiPanel
 	/// </summary>
 	public void ShowCompleteList()
 	{
-		for( AchiveIndex i = AchiveIndex.TutorialClear; i < AchiveIndex.End; ++i )
+		for( AchiveIndex i = AchiveIndex.TutorialClear; i < AchiveIndex.Max; ++i )
 		{
 			int clearIndex = UserInfo.Instance.achivementData.LoadCompleteAchivement( i );
 			if( clearIndex == -1 )

@@ -23,8 +23,7 @@ public class AddStatBuff : BuffEffectBase
 	{
 		base.EndBuff(purification);
 	
-		// Ends with the negated value; AccumStatBuff passes the positive total instead, so the
-		// sign that EndBuffStatus expects should be checked before changing either.
+		// Ends with the negated value, as the other stat buffs do.
 		m_ownerStat.EndBuffStatus(m_buffData._statIndex, -m_buffData._value);
 
 		SetBuffAlarmEffect(m_buffData._statIndex, -m_buffData._value);

@@ -108,7 +108,7 @@ public class DetailSkillInfo : MonoBehaviour
                         {
                             m_damageInfoLabel.SetTextIndexArgument("SkillMDVanishHealInfo", data._mAtkPercent);
                         }
-                        else if (data._applyStatus != ApplyStatus.None)
+                        else if (data._applyStatus != StatusIndex.None)
                         {
                             if (data._attackerStatus == true)
                             {
@@ -133,7 +133,7 @@ public class DetailSkillInfo : MonoBehaviour
                         {
                             m_damageInfoLabel.SetTextIndexArgument("SkillMDRecoveryHealInfo", data._mAtkPercent);
                         }
-                        else if (data._applyStatus != ApplyStatus.None)
+                        else if (data._applyStatus != StatusIndex.None)
                         {
                             if (data._attackerStatus == true)
                             {
@@ -158,7 +158,7 @@ public class DetailSkillInfo : MonoBehaviour
                         {
                             m_damageInfoLabel.SetTextIndexArgument("SkillMDRecoveryManaInfo", data._mAtkPercent);
                         }
-                        else if (data._applyStatus != ApplyStatus.None)
+                        else if (data._applyStatus != StatusIndex.None)
                         {
                             if (data._attackerStatus == true)
                             {

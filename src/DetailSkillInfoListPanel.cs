@@ -22,9 +22,9 @@ public class DetailSkillInfoListPanel : GuiPanel
 
 		Util.ResetDragPanelPosition(m_dragPanel);
 
-		// Covers slots from Start up to but not including SPECIAL_SKILL. Empty slots get no row,
+		// Covers slots from Start up to but not including Max. Empty slots get no row,
 		// and a null owner leaves the panel empty.
-		for (SkillSlotIndex i = SkillSlotIndex.Start; i < SkillSlotIndex.SPECIAL_SKILL; ++i)
+		for (SkillSlotIndex i = SkillSlotIndex.Start; i < SkillSlotIndex.Max; ++i)
 		{
 		  SkillInfo info = owner.unitStatus.GetSkillInfoBySlotIndex(i);
 

@@ -11,7 +11,7 @@ public class DetailStatusPanel : GuiPanel
 
 		// One row per stat in enum order from MaxHealthPoint. The index is set before AddLabel,
 		// which skips empty indexes, so the labels are keyed by stat name.
-		for (StatusIndex i = StatusIndex.MaxHealthPoint; i < StatusIndex.MAX; ++i)
+		for (StatusIndex i = StatusIndex.MaxHealthPoint; i < StatusIndex.Max; ++i)
 		{
 			GameObject grid = ResourceManager.Instance.ClonePrefab("DetailStatList");
             DetailStatList list = grid.GetComponent<DetailStatList>();
@@ -46,7 +46,7 @@ public class DetailStatusPanel : GuiPanel
 
 		UnitStatus status = Util.CalcStatus(null, TeamIndex.PLAYER, unitIndex, level, grade);
         
-		for (StatusIndex i = StatusIndex.MaxHealthPoint; i < StatusIndex.MAX; ++i)
+		for (StatusIndex i = StatusIndex.MaxHealthPoint; i < StatusIndex.Max; ++i)
 		{
 			// Rows were added in enum order, so child (int)i - 1 holds stat i as long as
 			// MaxHealthPoint is 1.
@@ -67,7 +67,7 @@ public class DetailStatusPanel : GuiPanel
 
 		Util.ResetDragPanelPosition(m_dragPanel);
 		
-		for (StatusIndex i = StatusIndex.MaxHealthPoint; i < StatusIndex.MAX; ++i)
+		for (StatusIndex i = StatusIndex.MaxHealthPoint; i < StatusIndex.Max; ++i)
 		{
 			GameObject gridObj = m_statGrid.transform.GetChild((int)i - 1).gameObject;
 

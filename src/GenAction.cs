@@ -91,8 +91,8 @@ public class GenAction : QuestAction
 				}
 			}
 			
-			// Units on any team other than Ally always run automatically, whatever Auto says.
-			if(info._teamIndex != TeamIndex.Ally)
+			// Units on any team other than PLAYER always run automatically, whatever Auto says.
+			if(info._teamIndex != TeamIndex.PLAYER)
 			{
 				info._auto = true;		//자동 진행으로 설정함.
 			}

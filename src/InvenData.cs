@@ -421,8 +421,7 @@ public class InvenData
     }
 
     /// <summary>
-    /// Callers pass a negative num to spend: the value is added to the count, e.g. 10 with num -3
-    /// gives 7.
+    /// Callers pass the amount to spend: it is taken from the count, e.g. 10 with num 3 gives 7.
     /// </summary>
     public void UseItem(int itemIndex, int num)
     {
@@ -443,7 +442,7 @@ public class InvenData
 
         ItemScript itemScript = ScriptManager.Instance.GetItemScript(itemIndex);
 
-        saveData.num += num;
+        saveData.num -= num;
         UserInfo.Instance.playerData.UseItem(itemIndex, num);
 
         // The entry is removed only at exactly zero, only when the item script allows removal, and
@@ -708,7 +707,7 @@ public class InvenData
         }
         else
         {
-            UseItem(m_crystalIndex, value);
+            UseItem(m_crystalIndex, -value);
         }
     }
 	public int crystal

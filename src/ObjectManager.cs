@@ -142,7 +142,7 @@ public class ObjectManager : FFMonoBehaviour {
 
         // Only NPC and enemy counts grow here; the player count is added from outside through
         // AddNumPlayerTeam.
-        if(addUnit.GetTeamIndex() != TeamIndex.Player)
+        if(addUnit.GetTeamIndex() != TeamIndex.PLAYER)
         {
             if(addUnit.GetTeamIndex() == TeamIndex.NPC)
                 m_numNpcTeam++;
@@ -326,7 +326,7 @@ public class ObjectManager : FFMonoBehaviour {
 
         //현재 뻗은 유닛이 어떤 팀이냐
         TeamIndex team = (TeamIndex)paramList[1];
-        if(team == TeamIndex.Player)
+        if(team == TeamIndex.PLAYER)
             m_numPlayerTeam--;
 
         if(team == TeamIndex.NPC)
@@ -458,7 +458,7 @@ public class ObjectManager : FFMonoBehaviour {
             if(m_unitList[i].IsCurrState(UnitState.DEAD))
                 continue;
 
-            if(m_unitList[i].GetTeamIndex() == TeamIndex.Player)
+            if(m_unitList[i].GetTeamIndex() == TeamIndex.PLAYER)
                 continue;
 
             if(m_unitList[i].GetAi().IsAlertAI())
@@ -487,7 +487,7 @@ public class ObjectManager : FFMonoBehaviour {
             if(m_unitList[i].IsCurrState(UnitState.DEAD))
                 continue;
 
-            if(m_unitList[i].GetTeamIndex() == TeamIndex.Player)
+            if(m_unitList[i].GetTeamIndex() == TeamIndex.PLAYER)
                 continue;
 
             if(m_unitList[i].GetAi().IsAlertAI())
@@ -519,7 +519,7 @@ public class ObjectManager : FFMonoBehaviour {
             if(m_unitList[i].IsCurrState(UnitState.DEAD))
                 continue;
 
-            if(m_unitList[i].GetTeamIndex() == TeamIndex.Player)
+            if(m_unitList[i].GetTeamIndex() == TeamIndex.PLAYER)
                 continue;
 
             if(m_unitList[i].GetAi().IsAlertAI())

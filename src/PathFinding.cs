@@ -493,8 +493,8 @@ public class PathFinding
         // search.
         for (int i = 0; i < m_openTileList.Count; ++i)
         {
-            pathInfo openInfo = (pathInfo)m_openTileList[i];
-            if (openInfo._currTile == currTile)
+            pathInfo queuedInfo = (pathInfo)m_openTileList[i];
+            if (queuedInfo._currTile == currTile)
                 return false;
         }
 

@@ -32,21 +32,21 @@ public class STAddBuffAroundUnitByMessageBuffPanel : STBuffBasePanel
     void Start()
     {
         m_statList.items.Clear();
-        for (StatusIndex index = StatusIndex.None; index < StatusIndex.Count; ++index)
+        for (StatusIndex index = StatusIndex.None; index < StatusIndex.Max; ++index)
             m_statList.items.Add(string.Format("{0}", index));         
 
         m_targetStatList.items.Clear();
-        for (StatusIndex index = StatusIndex.None; index < StatusIndex.Count; ++index)
+        for (StatusIndex index = StatusIndex.None; index < StatusIndex.Max; ++index)
             m_targetStatList.items.Add(string.Format("{0}", index));    
 
         m_eventMessageList.items.Clear();
-        for (ActionEventMessage index = ActionEventMessage.None; index < ActionEventMessage.Count; ++index)
+        for (ActionEventMessage index = ActionEventMessage.None; index < ActionEventMessage.Max; ++index)
             m_eventMessageList.items.Add(string.Format("{0}", index));
 
         m_rangeSizeIndexList.items.Clear();
         // The area shape list starts at Rhomboidal, not None. Reset and a fresh panel must
         // therefore pick a name from Rhomboidal onward.
-        for (TileSizeIndex index = TileSizeIndex.Rhomboidal; index < TileSizeIndex.Count; ++index)
+        for (TileSizeIndex index = TileSizeIndex.Rhomboidal; index < TileSizeIndex.Max; ++index)
             m_rangeSizeIndexList.items.Add(string.Format("{0}", index));
     }
 

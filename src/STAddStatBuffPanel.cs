@@ -12,7 +12,7 @@ public class STAddStatBuffPanel : STBuffBasePanel
     void Start()
     {
         m_statList.items.Clear();
-        for (StatusIndex index = StatusIndex.None; index < StatusIndex.Count; ++index)
+        for (StatusIndex index = StatusIndex.None; index < StatusIndex.Max; ++index)
             m_statList.items.Add(string.Format("{0}", index));                
     }
 

@@ -18,15 +18,15 @@ public class STAddTargetStatByMessageBuffPanel : STBuffBasePanel
     void Start()
     {
         m_statList.items.Clear();
-        for (StatusIndex index = StatusIndex.None; index < StatusIndex.Count; ++index)
+        for (StatusIndex index = StatusIndex.None; index < StatusIndex.Max; ++index)
             m_statList.items.Add(string.Format("{0}", index));
 
         m_targetStatList.items.Clear();
-        for (StatusIndex index = StatusIndex.None; index < StatusIndex.Count; ++index)
+        for (StatusIndex index = StatusIndex.None; index < StatusIndex.Max; ++index)
             m_targetStatList.items.Add(string.Format("{0}", index));
 
         m_eventMessageList.items.Clear();
-        for (ActionEventMessage index = ActionEventMessage.None; index < ActionEventMessage.Count; ++index)
+        for (ActionEventMessage index = ActionEventMessage.None; index < ActionEventMessage.Max; ++index)
             m_eventMessageList.items.Add(string.Format("{0}", index));
     }
 

@@ -33,18 +33,18 @@ public class STBuffInfo : FFMonoBehaviour
     /// </summary>
     void Start()
     {
-        for (BuffType index = BuffType.None; index < BuffType.Count; ++index)
+        for (BuffType index = BuffType.None; index < BuffType.Max; ++index)
         {
             m_buffTypeList.items.Add(string.Format("{0}", index));
         }
 
-        for (ActionEventMessage index = ActionEventMessage.None; index < ActionEventMessage.Count; ++index)
+        for (ActionEventMessage index = ActionEventMessage.None; index < ActionEventMessage.Max; ++index)
         {
             m_activeMessageList.items.Add(string.Format("{0}", index));
         }
 
         m_targetIndexList.items.Clear();
-        for (BuffTargetIndex index = BuffTargetIndex.None; index < BuffTargetIndex.Count; ++index)
+        for (BuffTargetIndex index = BuffTargetIndex.None; index < BuffTargetIndex.Max; ++index)
         {
             m_targetIndexList.items.Add(string.Format("{0}", index));
         }

@@ -39,7 +39,7 @@ public class STSkillLevelInfo : FFMonoBehaviour {
 	/// </summary>
 	void Start () {
 		m_applyStatusList.items.Clear();
-		for(StatusIndex index = StatusIndex.None ; index < StatusIndex.End ; ++index)
+		for(StatusIndex index = StatusIndex.None ; index < StatusIndex.Max ; ++index)
 		{
 			m_applyStatusList.items.Add(string.Format("{0}",index));
 		}
@@ -47,26 +47,26 @@ public class STSkillLevelInfo : FFMonoBehaviour {
 		m_rangeSizeTypeLIst.items.Clear();
 		// Starts at Rhomboidal rather than a None member, which matches the "Rhomboidal" default
 		// that Reset writes.
-		for(TileSizeIndex index = TileSizeIndex.Rhomboidal ; index < TileSizeIndex.End ; ++index)
+		for(TileSizeIndex index = TileSizeIndex.Rhomboidal ; index < TileSizeIndex.Max ; ++index)
 		{
 			m_rangeSizeTypeLIst.items.Add(string.Format("{0}",index));
 		}
 		
 		m_sizeSizeTypeLIst.items.Clear();
-		for(TileSizeIndex index = TileSizeIndex.Rhomboidal ; index < TileSizeIndex.End ; ++index)
+		for(TileSizeIndex index = TileSizeIndex.Rhomboidal ; index < TileSizeIndex.Max ; ++index)
 		{
 			m_sizeSizeTypeLIst.items.Add(string.Format("{0}",index));
 		}
 		
 		
 		m_activeSkillMessageList.items.Clear();
-		for(ActionEventMessage index = ActionEventMessage.None ; index < ActionEventMessage.MaxMessageNum ; ++index)
+		for(ActionEventMessage index = ActionEventMessage.None ; index < ActionEventMessage.Max ; ++index)
 		{
 			m_activeSkillMessageList.items.Add(string.Format("{0}",index));
 		}
 		
 		m_useEssenceIndexList.items.Clear();
-		for(UseEssenceIndex index = UseEssenceIndex.None ; index < UseEssenceIndex.End ; ++index)
+		for(UseEssenceIndex index = UseEssenceIndex.None ; index < UseEssenceIndex.Max ; ++index)
 		{
 			m_useEssenceIndexList.items.Add(string.Format("{0}",index));
 		}

@@ -185,7 +185,7 @@ public class ShopPanel : GuiPanel
             m_texInfoSprite.gameObject.SetActive(true);
 			// Cash slots are placed by product enum order, not list order. When no product id
 			// matches, index ends at Count and the lookup goes past the list.
-			for(CashPruductIndex i = CashPruductIndex.crystal50; i < CashPruductIndex.max; i++)
+			for(CashPruductIndex i = CashPruductIndex.crystal50; i < CashPruductIndex.Max; i++)
 			{
 				int index = 0;
 				for(index = 0; index < shopInfoList.Count; index++)

@@ -22,7 +22,7 @@ public class SkillLoadPanel : GuiPanel {
 	/// </summary>
 	public void Start()
 	{
-		for(SkillType skillType = SkillType.None ; skillType < SkillType.End ; ++skillType)
+		for(SkillType skillType = SkillType.None ; skillType < SkillType.Max ; ++skillType)
 		{
 			m_skillTypeList.items.Add(string.Format("{0}",skillType));
 		}

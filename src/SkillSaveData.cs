@@ -4,7 +4,7 @@
 /// </summary>
 [System.Serializable]
 public class SkillSaveData {
-    public SkillSlotIndex _slotIndex = SkillSlotIndex.Normal;
+    public SkillSlotIndex _slotIndex = SkillSlotIndex.Start;
     public int _skillIndex = 0;
     public int _level = 0;
 }

@@ -40,27 +40,27 @@ public class STSkillInfo : FFMonoBehaviour
         m_skillTypeList.items.Clear();
         // SkillType.None is not listed here, but Reset selects None. ConnectionSkillPanel starts
         // its list at None.
-        for ( SkillType skillType = SkillType.EssentialSkill; skillType < SkillType.MAX_SKILLTYPE; skillType++ )
+        for ( SkillType skillType = SkillType.EssentialSkill; skillType < SkillType.Max; skillType++ )
         {
             m_skillTypeList.items.Add( string.Format( "{0}", skillType ) );
         }
         m_skillTargetTypeList.items.Clear();
-        for ( TargetType targetType = TargetType.EnemyTarget; targetType < TargetType.MAX_TARGET; targetType++ )
+        for ( TargetType targetType = TargetType.EnemyTarget; targetType < TargetType.Max; targetType++ )
         {
             m_skillTargetTypeList.items.Add( string.Format( "{0}", targetType ) );
         }
         m_skillActionTypeList.items.Clear();
-        for ( SkillActionType actionType = SkillActionType.NormalAttack; actionType < SkillActionType.MAX_SKILLACTIONTYPE; actionType++ )
+        for ( SkillActionType actionType = SkillActionType.NormalAttack; actionType < SkillActionType.Max; actionType++ )
         {
             m_skillActionTypeList.items.Add( string.Format( "{0}", actionType ) );
         }
         m_activeBuffMessageList.items.Clear();
-        for ( ActionEventMessage eventMessage = ActionEventMessage.None; eventMessage < ActionEventMessage.MAX_MESSAGE; eventMessage++ )
+        for ( ActionEventMessage eventMessage = ActionEventMessage.None; eventMessage < ActionEventMessage.Max; eventMessage++ )
         {
             m_activeBuffMessageList.items.Add( string.Format( "{0}", eventMessage ) );
         }
         m_targetIndexList.items.Clear();
-        for ( BuffTargetIndex bti = BuffTargetIndex.None; bti < BuffTargetIndex.MAX_INDEX; bti++ )
+        for ( BuffTargetIndex bti = BuffTargetIndex.None; bti < BuffTargetIndex.Max; bti++ )
         {
             m_targetIndexList.items.Add( string.Format( "{0}", bti ) );
         }
@@ -152,7 +152,7 @@ public class STSkillInfo : FFMonoBehaviour
         m_enableLearnToggle.value = false;
         m_skillLevelList.value = string.Format( "{0}", 1 );
         m_skillTargetTypeList.value = string.Format( "{0}", TargetType.EnemyTarget );
-        m_skillActionTypeList.value = string.Format( "{0}", SkillActionType.None );
+        m_skillActionTypeList.value = string.Format( "{0}", SkillActionType.NormalAttack );
         m_skillDirectionLabel.SetText( string.Empty );
         m_noDuplicateToggle.value = false;
         m_noPurificationToggle.value = false;
@@ -323,7 +323,7 @@ public class ConnectionSkillPanel : GuiPanel
 
     public void Start()
     {
-        for ( SkillType type = SkillType.None; type < SkillType.MAX_SKILLTYPE; type++ )
+        for ( SkillType type = SkillType.None; type < SkillType.Max; type++ )
         {
             m_skillTypeList.items.Add( string.Format( "{0}", type ) );
         }

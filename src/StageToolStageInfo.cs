@@ -31,7 +31,7 @@ public class StageToolStageInfo : FFMonoBehaviour
         m_stageTypeList.items.Clear();
         // Lists every StageType from None up to, but not including, CntMax, so the sentinel never
         // appears as a choice.
-        for( StageType setType = StageType.None; setType < StageType.CntMax; setType++ )
+        for( StageType setType = StageType.None; setType < StageType.Max; setType++ )
         {
             m_stageTypeList.items.Add( string.Format("{0}", setType));
         }

@@ -21,7 +21,7 @@ public class StageToolSurelyItemInfo : MonoBehaviour
     void Start()
     {
         m_dropTypeList.items.Clear();
-        for( ItemDropType itemType = ItemDropType.None; itemType < ItemDropType.CntMax; itemType++ )
+        for( ItemDropType itemType = ItemDropType.None; itemType < ItemDropType.Max; itemType++ )
         {
             m_dropTypeList.items.Add( string.Format("{0}", itemType) );
         }

@@ -1872,11 +1872,11 @@ public class TeamData
                     max = enhancaeScript._max * 2 * listEnumer.Current.Value._enhanceNum;
                     min = enhancaeScript._min * 2 * listEnumer.Current.Value._enhanceNum;
 
-                    if (listEnumer.Current.Value._value >= ((min) + (max - min) * 0.490f))
+                    if (listEnumer.Current.Value._value <= ((min) + (max - min) * 0.490f))
                     {
                         runeData._itemGrade = ItemGrade.Normal;
                     }
-                    else if (listEnumer.Current.Value._value >= ((min) + (max - min) * 0.840f))
+                    else if (listEnumer.Current.Value._value <= ((min) + (max - min) * 0.840f))
                     {
                         runeData._itemGrade = ItemGrade.High;
                     }

@@ -766,8 +766,8 @@ public class Tile : BasicTileNode
 
 	public override void OccurEventActionMessage(ActionEventMessage msg, params object[] paramList)
 	{
-		// Only messages ordered at or before TurnStart trigger the expiry check.
-		if (msg > ActionEventMessage.TurnStart)
+		// Only messages ordered at or before StartTurn trigger the expiry check.
+		if (msg > ActionEventMessage.StartTurn)
 			return;
 
 		if (m_buff == null)

@@ -20,9 +20,9 @@ public class TrailDirection : DirectionBasic
 
     public override void Release()
     {
-        Destroy(m_prevObject);
+        Object.Destroy(m_prevObject);
 
-        Destroy(m_targetObject);
+        Object.Destroy(m_targetObject);
     }
     /// <summary>
     /// Finds the nearest trail keyframe listed before this one and uses its target pose as the

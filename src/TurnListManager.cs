@@ -441,7 +441,7 @@ public class TurnListManager : FFMonoBehaviour
                 }
                 else if (info._unit.unitStatus._currTurnSpeed == cold._unit.unitStatus._currTurnSpeed) //턴이 같은 스피드라면 적이 우선으로 처리되도록 조정된다.
                 {
-                    if (info._unit.GetTeamIndex() != TeamIndex.Ally && cold._unit.GetTeamIndex() == TeamIndex.Ally)
+                    if (info._unit.GetTeamIndex() != TeamIndex.PLAYER && cold._unit.GetTeamIndex() == TeamIndex.PLAYER)
                     {
                         info = cold;
                     }

@@ -16,7 +16,7 @@ public class UTLoadPanel : GuiPanel
 
     public void Start()
     {
-        for( UnitType i = UnitType.None; i < UnitType.CntMax; i++ )
+        for( UnitType i = UnitType.None; i < UnitType.Max; i++ )
         {
             m_unitTypeList.items.Add( string.Format( "{0}", i ) );
         }

@@ -18,7 +18,7 @@ public class UTSkillSelectPanel : GuiPanel
     {
         base.Awake();
 
-        for( SkillType i = SkillType.None; i < SkillType.CntMax; i++ )
+        for( SkillType i = SkillType.None; i < SkillType.Max; i++ )
         {
             m_skillTypeList.items.Add( string.Format( "{0}", i ) );
         }

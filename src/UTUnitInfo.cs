@@ -36,42 +36,42 @@ public class UTUnitInfo : FFMonoBehaviour
 		//몹타입.
 		m_unitTypeList.items.Clear();
 		// The unit type list starts at Defender, so values before it never appear as choices.
-		for( UnitType i = UnitType.Defender; i < UnitType.End; ++i )
+		for( UnitType i = UnitType.Defender; i < UnitType.Max; ++i )
 		{
 			m_unitTypeList.items.Add( string.Format( "{0}", i ) );
 		}
 
 		//주무기.
 		m_leftWeaponList.items.Clear();
-		for( UnitWeapon i = UnitWeapon.None; i < UnitWeapon.End; ++i )
+		for( UnitWeapon i = UnitWeapon.None; i < UnitWeapon.Max; ++i )
 		{
 			m_leftWeaponList.items.Add( string.Format( "{0}", i ) );
 		}
 
 		//부무기.
 		m_rightWeaponList.items.Clear();
-		for( UnitWeapon i = UnitWeapon.None; i < UnitWeapon.End; ++i )
+		for( UnitWeapon i = UnitWeapon.None; i < UnitWeapon.Max; ++i )
 		{
 			m_rightWeaponList.items.Add( string.Format( "{0}", i ) );
 		}
 
 		//성별.
 		m_genderList.items.Clear();
-		for( Gender i = Gender.None; i < Gender.End; ++i )
+		for( Gender i = Gender.None; i < Gender.Max; ++i )
 		{
 			m_genderList.items.Add( string.Format( "{0}", i ) );
 		}
 
 		//분류1.
 		m_category1List.items.Clear();
-		for( UnitCategory1 i = UnitCategory1.None; i < UnitCategory1.End; ++i )
+		for( UnitCategory1 i = UnitCategory1.None; i < UnitCategory1.Max; ++i )
 		{
 			m_category1List.items.Add( string.Format( "{0}", i ) );
 		}
 
 		//ai타입.
 		m_aiTypeList.items.Clear();
-		for( AiType i = AiType.None; i < AiType.End; ++i )
+		for( AiType i = AiType.None; i < AiType.Max; ++i )
 		{
 			m_aiTypeList.items.Add( string.Format( "{0}", i ) );
 		}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Pointing finger of the battle scene.
+/// </summary>
+public class FingerPanel : GuiPanel
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Reward message box of the battle scene.
+/// </summary>
+public class RewardMessageBox : GuiPanel
+{
+}

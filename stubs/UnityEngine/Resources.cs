@@ -1,0 +1,229 @@
+// Stand-in for the game engine: Resources, TextAsset, and the building of scenes and prefabs that were never written as files.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		readonly byte[] m_bytes;
+		internal TextAsset(string name, byte[] bytes) { this.name = name; m_bytes = bytes; }
+		public byte[] bytes { get { return m_bytes; } }
+		public string text
+		{
+			get
+			{
+				int skip = m_bytes.Length >= 3 && m_bytes[0] == 0xEF && m_bytes[1] == 0xBB && m_bytes[2] == 0xBF ? 3 : 0;
+				return Encoding.UTF8.GetString(m_bytes, skip, m_bytes.Length - skip);
+			}
+		}
+	}
+
+	// Assets live under Assets/Resources/ of the current folder. Text files are read each time (what a tool saved
+	// is seen at once); everything else is art that did not come, so a blank placeholder of the asked type stands in.
+	public static class Resources
+	{
+		static readonly string[] s_textExtensions = { ".xml", ".csv", ".txt", ".bytes", ".json" };
+		static readonly Dictionary<string, Object> s_placeholders = new Dictionary<string, Object>();
+		static string Root { get { return Path.Combine(Directory.GetCurrentDirectory(), "Assets", "Resources"); } }
+
+		public static Object Load(string path) { return Load(path, null); }
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			if (systemTypeInstance == null || systemTypeInstance == typeof(TextAsset) || systemTypeInstance == typeof(Object))
+			{
+				foreach (string ext in s_textExtensions)
+				{
+					string file = Path.Combine(Root, path + ext);
+					if (File.Exists(file)) return new TextAsset(Path.GetFileName(path), File.ReadAllBytes(file));
+				}
+				if (systemTypeInstance == typeof(TextAsset)) return null;
+			}
+			return Placeholder(path, systemTypeInstance == null || systemTypeInstance == typeof(Object) ? TypeFromFolder(path) : systemTypeInstance);
+		}
+
+		// An untyped load is answered by what the project keeps in that folder.
+		static Type TypeFromFolder(string path)
+		{
+			string top = path.Split('/')[0];
+			return top == "Materials" ? typeof(Material) : top == "Textures" ? typeof(Texture2D) : top == "Sound" ? typeof(AudioClip) : typeof(GameObject);
+		}
+
+		static Object Placeholder(string path, Type type)
+		{
+			string key = type.FullName + ":" + path;
+			if (s_placeholders.TryGetValue(key, out Object found) && found) return found;
+			string name = Path.GetFileName(path.TrimEnd('/'));
+			Object made;
+			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+			{
+				GameObject prefab = SceneBuilder.Build(name, true);
+				made = type == typeof(GameObject) ? prefab : (Object)(prefab.GetComponent(type) ?? prefab.AddComponent(type));
+			}
+			else
+			{
+				if (type == typeof(Texture)) type = typeof(Texture2D);
+				if (type.IsAbstract) return null;
+				made = (Object)Activator.CreateInstance(type, true);
+				made.name = name;
+			}
+			s_placeholders[key] = made;
+			return made;
+		}
+
+		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
+		public static Object[] LoadAll(string path, Type systemTypeInstance)
+		{
+			string dir = Path.Combine(Root, path.TrimEnd('/'));
+			if (!Directory.Exists(dir)) return new Object[0];
+			var list = new List<Object>();
+			foreach (string file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
+			{
+				string rel = Path.GetRelativePath(Root, file).Replace('\\', '/');
+				string ext = Path.GetExtension(file).ToLowerInvariant();
+				if (ext == ".meta") continue;
+				rel = rel.Substring(0, rel.Length - ext.Length);
+				Object o = s_textExtensions.Contains(ext) ? new TextAsset(Path.GetFileName(rel), File.ReadAllBytes(file))
+					: Placeholder(rel, ext == ".png" || ext == ".jpg" || ext == ".tga" ? typeof(Texture2D) : ext == ".wav" || ext == ".ogg" || ext == ".mp3" ? typeof(AudioClip) : ext == ".mat" ? typeof(Material) : typeof(GameObject));
+				if (o != null && systemTypeInstance.IsInstanceOfType(o)) list.Add(o);
+			}
+			return list.ToArray();
+		}
+	}
+
+	/// <summary>Builds scenes and prefabs from the project's classes: what the editor would have set (see GUIDE.md).</summary>
+	public static class SceneBuilder
+	{
+		const int MaxDepth = 6;
+		static Dictionary<string, Type> s_componentTypes;
+		static string s_pending;
+
+		static Type ComponentType(string name)
+		{
+			if (s_componentTypes == null)
+			{
+				s_componentTypes = new Dictionary<string, Type>();
+				foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+				{
+					Type[] types;
+					try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+					foreach (Type t in types)
+						if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition && !s_componentTypes.ContainsKey(t.Name)) s_componentTypes[t.Name] = t;
+				}
+			}
+			return s_componentTypes.TryGetValue(name, out Type found) ? found : null;
+		}
+
+		internal static void Request(string name) { s_pending = name; }
+		internal static void LoadPending()
+		{
+			if (s_pending == null) return;
+			string name = s_pending;
+			s_pending = null;
+			foreach (GameObject root in Engine.Roots()) if (!root.m_persistent) Engine.DestroyNow(root);
+			Debug.Log("[Scene] " + name);
+			BuildUIRoot();
+			Build(name, false);
+		}
+
+		// Every scene of the game has the UI toolkit's root: "UI Root" / "Camera" (the UI camera) / "Center" (the anchor that 2D prefabs join).
+		static void BuildUIRoot()
+		{
+			var root = new GameObject("UI Root");
+			if (ComponentType("UIRoot") is Type rootType) root.AddComponent(rootType);
+			var cam = new GameObject("Camera", typeof(Camera));
+			cam.GetComponent<Camera>().orthographic = true;
+			cam.GetComponent<Camera>().orthographicSize = 1f;
+			cam.transform.SetParent(root.transform, false);
+			if (ComponentType("UICamera") is Type camType) cam.AddComponent(camType);
+			new GameObject("Center").transform.SetParent(cam.transform, false);
+		}
+
+		/// <summary>Builds an object named after the last part of the name, with the project's component of that name, and fills its references.</summary>
+		public static GameObject Build(string name, bool asset, params Type[] components)
+		{
+			bool deferWas = Engine.s_deferAwake, assetWas = Engine.s_buildingAsset;
+			Engine.s_deferAwake = true;
+			Engine.s_buildingAsset = asset;
+			GameObject go;
+			try
+			{
+				go = new GameObject(name);
+				Type t = ComponentType(name);
+				if (t != null) go.AddComponent(t);
+				foreach (Type c in components) go.AddComponent(c);
+				Fill(go, 0);
+				if (!asset && components.Length == 0 && !Engine.AllObjects().Any(g => g.tag == "MainCamera")) new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+			}
+			finally { Engine.s_deferAwake = deferWas; Engine.s_buildingAsset = assetWas; }
+			if (!asset && !deferWas) Engine.Activate(go);
+			return go;
+		}
+
+		static bool IsReference(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
+
+		static void Fill(GameObject node, int depth)
+		{
+			foreach (Component c in node.m_components.ToArray())
+			{
+				if (!(c is MonoBehaviour) || c.GetType().Namespace == "UnityEngine") continue;
+				foreach (FieldInfo f in Engine.AllFields(c.GetType(), typeof(MonoBehaviour)))
+				{
+					if (f.IsStatic || !Engine.IsSerialized(f)) continue;
+					Type ft = f.FieldType;
+					object value = f.GetValue(c);
+					if (value is Array array && IsReference(ft.GetElementType()))
+					{
+						for (int i = 0; i < array.Length; i++)
+							if (array.GetValue(i) == null && depth < MaxDepth) array.SetValue(MakeChild(node, f.Name + i, ft.GetElementType(), depth), i);
+					}
+					else if (value == null && IsReference(ft))
+					{
+						object found = Existing(node, ft);
+						if (found == null && depth < MaxDepth) found = MakeChild(node, f.Name, ft, depth);
+						f.SetValue(c, found);
+					}
+					else if (value == null && typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract)
+					{
+						var blank = (Object)Activator.CreateInstance(ft == typeof(Texture) ? typeof(Texture2D) : ft, true);
+						blank.name = f.Name;
+						f.SetValue(c, blank);
+					}
+				}
+			}
+		}
+
+		// A reference to the type of an object above it in the same tree, of a loaded scene's root or of a manager on a kept object, is that object.
+		static object Existing(GameObject node, Type type)
+		{
+			if (type == typeof(GameObject) || type == typeof(Transform) || type == typeof(Camera) || type.Namespace == "UnityEngine") return null;
+			for (Transform t = node.transform; t != null; t = t.parent)
+			{
+				Component c = t.gameObject.GetComponent(type);
+				if (c != null) return c;
+			}
+			foreach (GameObject root in Engine.Roots())
+				if ((root.m_persistent ? root.GetComponentsInChildren(type, true).FirstOrDefault() : root.GetComponent(type)) is Component kept) return kept;
+			return null;
+		}
+
+		// Panels (GuiPanel and its kind) start hidden, as the editor keeps them: they wake when first shown.
+		static object MakeChild(GameObject parent, string name, Type type, int depth)
+		{
+			var child = new GameObject(name);
+			child.transform.SetParent(parent.transform, false);
+			Component comp = null;
+			if (type != typeof(GameObject) && !type.IsAbstract) comp = child.AddComponent(type);
+			// Parts that take clicks carry a collider in the editor; which ones is not known, so every part gets one.
+			if (child.GetComponent<Collider>() == null) child.AddComponent<BoxCollider>();
+			for (Type t = type; t != null; t = t.BaseType) if (t.Name == "GuiPanel") child.m_activeSelf = false;
+			if (comp is Camera && name.IndexOf("main", StringComparison.OrdinalIgnoreCase) >= 0 && !Engine.AllObjects().Any(g => g.tag == "MainCamera")) child.tag = "MainCamera";
+			Fill(child, depth + 1);
+			return type == typeof(GameObject) ? child : (object)comp;
+		}
+	}
+}

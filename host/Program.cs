@@ -9,7 +9,7 @@ static class Program
 {
 	// Managers read through X.Instance that no scene holds; absent classes are skipped.
 	static readonly string[] Managers = { "LogSystem", "ScriptManager", "ResourceManager", "FFMonoBehaviourManager", "UIControllManager",
-		"TimerManager", "SoundManager", "AndroidManager", "ChanceManager" };
+		"UserInfo", "TimerManager", "SoundManager", "AndroidManager", "ChanceManager" };
 	const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
 	static Type T(string name) { return typeof(GameObject).Assembly.GetType(name); }
@@ -40,21 +40,22 @@ static class Program
 		Input.PressMouseButton();
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 		Frames(1);
 	}
 
 	static void Show(Transform t, string indent)
 	{
 		if (!t.gameObject.activeInHierarchy) return;
-		Component label = t.GetComponents<Component>().FirstOrDefault(c => Is(c, "UILabel") || Is(c, "CustomLabel"));
-		Console.WriteLine(indent + t.name + (label != null ? "  \"" + Get(label, "text") + "\"" : ""));
+		object text = t.GetComponents<Component>().Where(c => Is(c, "UILabel") || Is(c, "CustomLabel")).Select(c => Get(c, "text")).FirstOrDefault(x => x != null);
+		Console.WriteLine(indent + t.name + (text != null ? "  \"" + text + "\"" : ""));
 		foreach (Transform c in t) Show(c, indent + "  ");
 	}
 
 	static void Main(string[] args)
 	{
 		Type[] managers = Managers.Select(T).Where(t => t != null && typeof(Component).IsAssignableFrom(t)).ToArray();
+		SceneBuilder.IsTextKey = key => Get(T("ScriptManager"), "Instance") is object texts && texts.GetType().GetMethod("GetText").Invoke(texts, new object[] { key, false }) != null;
 		Object.DontDestroyOnLoad(SceneBuilder.Build("NoRemoveManager", false, managers));
 		Application.LoadLevel(args.Length > 0 ? args[0] : "LoginScene");
 		Frames(2);
@@ -76,15 +77,20 @@ static class Program
 						break;
 					case "send":
 						if ((go = At(w[1])) == null) break;
-						if (w.Length > 3) go.SendMessage(w[2], w[3]); else go.SendMessage(w[2]);
+						if (!Engine.Send(go, w[2], w.Length > 3 ? w[3] : null, true)) Console.WriteLine("[host] no receiver for " + w[2]);
 						Frames(1);
 						break;
 					case "click":
 						object manager = Get(T("UIControllManager"), "Instance");
 						var button = (Component)manager.GetType().GetMethod("GetCustomButton").Invoke(manager, new object[] { w[1], w.Length > 2 ? int.Parse(w[2]) : -1 });
-						if (button != null) Tap(button.gameObject);
+						if (button != null && !button.gameObject.activeInHierarchy) Console.WriteLine("[host] button " + w[1] + " is inactive");
+						else if (button != null) Tap(button.gameObject);
 						break;
 					case "tap": if ((go = At(w[1])) != null) Tap(go); break;
+					case "key":
+						Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
+						Frames(1);
+						break;
 					case "type":
 						if ((go = At(w[1])) == null) break;
 						Component input = go.GetComponents<Component>().First(c => Is(c, "UIInput"));
@@ -96,7 +102,7 @@ static class Program
 						else foreach (Transform root in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)) Show(root, "");
 						break;
 					case "quit": return;
-					default: Console.WriteLine("[host] commands: frames N, wait S, send PATH METHOD [ARG], click INDEX [ARRAYINDEX], tap PATH, type PATH TEXT, show [PATH], quit"); break;
+					default: Console.WriteLine("[host] commands: frames N, wait S, send PATH METHOD [ARG], click INDEX [ARRAYINDEX], tap PATH, key NAME, type PATH TEXT, show [PATH], quit"); break;
 				}
 			}
 			catch (Exception e) { Console.WriteLine("[host] " + (e.InnerException ?? e).GetType().Name + ": " + (e.InnerException ?? e).Message); }

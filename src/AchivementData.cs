@@ -139,6 +139,11 @@ public class AchivementData
 		return (int)data;
 	}
 
+	public void AddMeetMasu()
+	{
+		Util.SaveBinaryFormat("MeetMasu", LoadMeetMasu() + 1);
+	}
+
 	public int LoadMeetMasu()
 	{
 		object data = Util.LoadBinaryFormat("MeetMasu");

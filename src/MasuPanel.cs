@@ -9,6 +9,7 @@ public class MasuPanel : GuiPanel
 	public void OpenPanel()
 	{
 		ShowPanel();
+		UserInfo.Instance.achivementData.AddMeetMasu();
 		FFMonoBehaviourManager.Instance.SendEventActionMessage(ActionEventMessage.MeetMasu);
 	}
 

@@ -98,13 +98,13 @@ public class QuestManager : FFMonoBehaviour
 		// A copy: an action may click a button that removes a quest while the list is walked.
 		foreach (QuestBase quest in new List<QuestBase>(m_excuteQuestList.Values))
 		{
-			if (quest.completeQuest)
-				continue;
 			quest.UpdateFrame();
-			if (quest.completeQuest == false)
+
+			// An action can also end the quest on an event, between two frames.
+			QuestScript script = quest.questScript;
+			if (quest.completeQuest == false || UserInfo.Instance.questData.IsCompleteQuest(script._questIndex))
 				continue;
 
-			QuestScript script = quest.questScript;
 			UserInfo.Instance.questData.CompleteQuest(script._questIndex);
 			FFMonoBehaviourManager.Instance.SendEventActionMessage(ActionEventMessage.CompleteQuest);
 

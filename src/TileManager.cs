@@ -215,6 +215,7 @@ public class TileManager : FFMonoBehaviour
 				Vector3 pos = new Vector3(i * m_tileSize, 0.0f, j * m_tileSize);
 
 				GameObject go = ResourceManager.Instance.ClonePrefab("Tile", pos);
+				go.name = string.Format("Tile{0}_{1}", i, j);
 				go.tag = "Tile";
 				go.transform.parent = transform;
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Map tool menu for a selected tile, shown beside the tile; its buttons call the tool's tile
-/// commands.
+/// commands, and AddLevel raises the selected tile.
 /// </summary>
 public class TilePopUpMenu : MonoBehaviour
 {
@@ -20,5 +20,10 @@ public class TilePopUpMenu : MonoBehaviour
 		Vector3 viewPosition = Camera.main.WorldToViewportPoint(clickObject.transform.position);
 		viewPosition.z = 0;
 		transform.position = m_uiCam.ViewportToWorldPoint(viewPosition);
+	}
+
+	void AddLevel()
+	{
+		((BattleMapToolTile)BattleMapTool.Instance.GetClickbject()).AddLevel();
 	}
 }

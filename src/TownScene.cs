@@ -49,6 +49,7 @@ public class TownScene : FFMonoBehaviour
 	public AssetsPanel					m_assetsPanel;
 	public AssetsDetailPanel			m_assetsDetailPanel;
 	public OptionPanel					m_optionPanel;
+	public TalkDialog					m_talkDialog;
 
 	public override void Awake()
 	{
@@ -64,6 +65,7 @@ public class TownScene : FFMonoBehaviour
 		}
 
 		SoundManager.Instance.PlayTownBgmRandom();
+		m_talkDialog.SetActive(true);
 	}
 
 	public override void OnDestroy()

@@ -78,10 +78,11 @@ public class Unit : FFMonoBehaviour
 		m_startTile = genTile;
 		_moveTile = genTile;
 		pos = genTile.pos;
-		genTile.UseTile(this);
 
 		unitStatus = Util.CalcStatus(this, teamIndex, unitIndex, level, grade);
 		unitStatus.SettingSkillInfo(teamIndex);
+		// The tile asks whether the unit is gigantic, which needs the status.
+		genTile.UseTile(this);
 
 		foreach (Transform child in m_model.transform)
 		{

@@ -360,8 +360,8 @@ public class UnitStatus
 
     public void OccurEventActionMessage(ActionEventMessage msg, params object [] paramList)
     {
-		//_addAttack, _addMp 이런 애들은 보지 않는다.
-		if (msg > ActionEventMessage.ChangeMP)
+		//유닛 행동 메시지(ActionEnd ~ Stun)만 본다.
+		if (msg > ActionEventMessage.Stun)
 			return;
 		
 		for (int i = 0; i < m_skillSlotList.Length; i++)

@@ -71,12 +71,13 @@ namespace UnityEngine
 			try { return m.Invoke(c, args); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
 		}
-		internal static bool Send(GameObject go, string methodName, object value)
+		/// <summary>SendMessage; evenInactive also reaches an inactive object, as the UI toolkit's EventDelegate calls a target wired in the editor.</summary>
+		public static bool Send(GameObject go, string methodName, object value, bool evenInactive = false)
 		{
 			bool any = false;
 			foreach (Component c in go.m_components.ToArray())
 			{
-				if (!(c is MonoBehaviour mb) || c.m_destroyed || !go.activeInHierarchy) continue;
+				if (!(c is MonoBehaviour mb) || c.m_destroyed || !evenInactive && !go.activeInHierarchy) continue;
 				MethodInfo m = FindMethod(c.GetType(), methodName);
 				if (m == null) continue;
 				any = true;
@@ -276,6 +277,8 @@ namespace UnityEngine
 		{
 			var go = new GameObject(src.name) { tag = src.tag, layer = src.layer };
 			go.m_activeSelf = src.m_activeSelf;
+			go.m_built = src.m_built;
+			go.m_blank = src.m_blank;
 			map[src] = go;
 			map[src.transform] = go.transform;
 			go.transform.localPosition = src.transform.localPosition;

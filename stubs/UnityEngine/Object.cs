@@ -129,6 +129,8 @@ namespace UnityEngine
 		internal bool m_activeSelf = true;
 		internal bool m_persistent;
 		internal bool m_asset;
+		// Built by the SceneBuilder (the editor's object); blank: a prefab whose name names no project class.
+		internal bool m_built, m_blank;
 		readonly Transform m_transform;
 
 		public string tag { get; set; } = "Untagged";
@@ -171,7 +173,11 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type) { return Engine.AddComponent(this, type); }
 
-		public Component GetComponent(Type type) { foreach (Component c in m_components) if (type.IsInstanceOfType(c)) return c; return null; }
+		public Component GetComponent(Type type)
+		{
+			foreach (Component c in m_components) if (type.IsInstanceOfType(c)) return c;
+			return m_built ? SceneBuilder.EditorComponent(this, type) : null;
+		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public T[] GetComponents<T>() { return m_components.OfType<T>().ToArray(); }
 		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }

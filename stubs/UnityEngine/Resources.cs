@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Metadata;
+using System.Reflection.Metadata.Ecma335;
 using System.Text;
 
 namespace UnityEngine
@@ -98,9 +100,19 @@ namespace UnityEngine
 	/// <summary>Builds scenes and prefabs from the project's classes: what the editor would have set (see GUIDE.md).</summary>
 	public static class SceneBuilder
 	{
-		const int MaxDepth = 6;
+		const int MaxDepth = 8;
 		static Dictionary<string, Type> s_componentTypes;
 		static string s_pending;
+		static readonly List<GameObject> s_panels = new List<GameObject>();
+		static HashSet<Type> s_standIns;
+		static readonly Dictionary<FieldInfo, bool> s_assignedByCode = new Dictionary<FieldInfo, bool>();
+
+		/// <summary>Whether the game's text table holds a key (set by the host); null: never.</summary>
+		public static Func<string, bool> IsTextKey;
+
+		// The editor's event wiring that the code relies on: owner class, its field, the component on that field's object,
+		// the component's event list, the owner's method. The code enables the component when it is due, so it starts disabled.
+		static readonly string[][] s_wiring = { new[] { "FadeInManager", "m_ciTexture", "TweenAlpha", "onFinished", "EndAlpha" } };
 
 		static Type ComponentType(string name)
 		{
@@ -130,10 +142,10 @@ namespace UnityEngine
 			Build(name, false);
 		}
 
-		// Every scene of the game has the UI toolkit's root: "UI Root" / "Camera" (the UI camera) / "Center" (the anchor that 2D prefabs join).
+		// Every scene of the game has the UI toolkit's root: "UIRoot" / "Camera" (the UI camera) / "Center" (the anchor that 2D prefabs join).
 		static void BuildUIRoot()
 		{
-			var root = new GameObject("UI Root");
+			var root = new GameObject("UIRoot");
 			if (ComponentType("UIRoot") is Type rootType) root.AddComponent(rootType);
 			var cam = new GameObject("Camera", typeof(Camera));
 			cam.GetComponent<Camera>().orthographic = true;
@@ -152,15 +164,22 @@ namespace UnityEngine
 			GameObject go;
 			try
 			{
-				go = new GameObject(name);
+				go = new GameObject(name) { m_built = true };
 				Type t = ComponentType(name);
 				if (t != null) go.AddComponent(t);
+				else go.m_blank = asset && components.Length == 0;
 				foreach (Type c in components) go.AddComponent(c);
 				Fill(go, 0);
-				if (!asset && components.Length == 0 && !Engine.AllObjects().Any(g => g.tag == "MainCamera")) new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+				if (!asset && components.Length == 0 && !Engine.AllObjects().Any(g => g.tag == "MainCamera")) new GameObject("MainCamera", typeof(Camera)).tag = "MainCamera";
 			}
 			finally { Engine.s_deferAwake = deferWas; Engine.s_buildingAsset = assetWas; }
-			if (!asset && !deferWas) Engine.Activate(go);
+			GameObject[] panels = s_panels.ToArray();
+			s_panels.Clear();
+			if (!asset && !deferWas)
+			{
+				Engine.Activate(go);
+				foreach (GameObject panel in panels) panel.SetActive(false);
+			}
 			return go;
 		}
 
@@ -173,21 +192,21 @@ namespace UnityEngine
 				if (!(c is MonoBehaviour) || c.GetType().Namespace == "UnityEngine") continue;
 				foreach (FieldInfo f in Engine.AllFields(c.GetType(), typeof(MonoBehaviour)))
 				{
-					if (f.IsStatic || !Engine.IsSerialized(f)) continue;
+					if (f.IsStatic || !Engine.IsSerialized(f) || AssignedByCode(f)) continue;
 					Type ft = f.FieldType;
 					object value = f.GetValue(c);
 					if (value is Array array && IsReference(ft.GetElementType()))
 					{
 						for (int i = 0; i < array.Length; i++)
-							if (array.GetValue(i) == null && depth < MaxDepth) array.SetValue(MakeChild(node, f.Name + i, ft.GetElementType(), depth), i);
+							if (array.GetValue(i) == null && depth < MaxDepth) array.SetValue(MakeChild(c, f, f.Name + i, ft.GetElementType(), depth), i);
 					}
 					else if (value == null && IsReference(ft))
 					{
 						object found = Existing(node, ft);
-						if (found == null && depth < MaxDepth) found = MakeChild(node, f.Name, ft, depth);
+						if (found == null && depth < MaxDepth) found = MakeChild(c, f, f.Name, ft, depth);
 						f.SetValue(c, found);
 					}
-					else if (value == null && typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract)
+					else if (value == null && typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
 					{
 						var blank = (Object)Activator.CreateInstance(ft == typeof(Texture) ? typeof(Texture2D) : ft, true);
 						blank.name = f.Name;
@@ -203,24 +222,88 @@ namespace UnityEngine
 			if (type == typeof(GameObject) || type == typeof(Transform) || type == typeof(Camera) || type.Namespace == "UnityEngine") return null;
 			for (Transform t = node.transform; t != null; t = t.parent)
 			{
-				Component c = t.gameObject.GetComponent(type);
+				Component c = t.gameObject.m_components.FirstOrDefault(type.IsInstanceOfType);
 				if (c != null) return c;
 			}
 			foreach (GameObject root in Engine.Roots())
-				if ((root.m_persistent ? root.GetComponentsInChildren(type, true).FirstOrDefault() : root.GetComponent(type)) is Component kept) return kept;
+				if ((root.m_persistent ? root.GetComponentsInChildren(type, true).FirstOrDefault() : root.m_components.FirstOrDefault(type.IsInstanceOfType)) is Component kept) return kept;
 			return null;
 		}
 
-		// Panels (GuiPanel and its kind) start hidden, as the editor keeps them: they wake when first shown.
-		static object MakeChild(GameObject parent, string name, Type type, int depth)
+		// A field that its own class's code assigns (a stfld outside constructors and field initialisers, coroutines and lambdas
+		// included) is the code's to set, not an editor reference (Tile.m_useUnit).
+		static bool AssignedByCode(FieldInfo field)
+		{
+			if (s_assignedByCode.TryGetValue(field, out bool assigned)) return assigned;
+			const BindingFlags declared = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+			byte[] token = BitConverter.GetBytes(field.MetadataToken);
+			IEnumerable<Type> WithNested(Type t) { return new[] { t }.Concat(t.GetNestedTypes(declared).SelectMany(WithNested)); }
+			foreach (MethodInfo m in WithNested(field.DeclaringType).SelectMany(t => t.GetMethods(declared)))
+			{
+				byte[] il = m.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
+				for (int i = 0; i + 4 < il.Length && !assigned; i++)
+					assigned = il[i] == 0x7D && il[i + 1] == token[0] && il[i + 2] == token[1] && il[i + 3] == token[2] && il[i + 4] == token[3];
+				if (assigned) break;
+			}
+			return s_assignedByCode[field] = assigned;
+		}
+
+		// Engine, toolkit and plug-in types: the namespace UnityEngine, and what the debug symbols place in stubs/.
+		static bool IsStandIn(Type type)
+		{
+			if (s_standIns == null)
+			{
+				s_standIns = new HashSet<Type>();
+				Module module = typeof(SceneBuilder).Module;
+				using (MetadataReaderProvider pdb = MetadataReaderProvider.FromPortablePdbStream(File.OpenRead(Path.ChangeExtension(module.Assembly.Location, ".pdb"))))
+				{
+					MetadataReader reader = pdb.GetMetadataReader();
+					foreach (MethodDebugInformationHandle h in reader.MethodDebugInformation)
+					{
+						DocumentHandle doc = reader.GetMethodDebugInformation(h).Document;
+						if (!doc.IsNil && reader.GetString(reader.GetDocument(doc).Name).Replace('\\', '/').Contains("/stubs/"))
+							s_standIns.Add(module.ResolveMethod(MetadataTokens.GetToken(h.ToDefinitionHandle())).DeclaringType);
+					}
+				}
+			}
+			return type.Namespace != null && type.Namespace.StartsWith("UnityEngine") || s_standIns.Contains(type);
+		}
+
+		/// <summary>A part that code asks a built object for and that it lacks is one the editor had put there: an engine or toolkit
+		/// part, or on a blank prefab that carries no project class yet, the prefab's own script. Other project classes stay absent.</summary>
+		internal static Component EditorComponent(GameObject go, Type type)
+		{
+			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return null;
+			if (IsStandIn(type) || go.m_blank && go.m_components.All(c => IsStandIn(c.GetType()))) return go.AddComponent(type);
+			return null;
+		}
+
+		// Panels (GuiPanel and its kind) are hidden until opened. In a scene they wake with it and are then hidden, as an editor
+		// object that is active and hides at start: their Instance is set from the start, and one that hides itself in Awake
+		// (BattleInfoPanel) works. In a prefab they stay inactive and wake when first shown.
+		static object MakeChild(Component owner, FieldInfo field, string name, Type type, int depth)
 		{
 			var child = new GameObject(name);
-			child.transform.SetParent(parent.transform, false);
+			child.transform.SetParent(owner.transform, false);
 			Component comp = null;
 			if (type != typeof(GameObject) && !type.IsAbstract) comp = child.AddComponent(type);
 			// Parts that take clicks carry a collider in the editor; which ones is not known, so every part gets one.
 			if (child.GetComponent<Collider>() == null) child.AddComponent<BoxCollider>();
-			for (Type t = type; t != null; t = t.BaseType) if (t.Name == "GuiPanel") child.m_activeSelf = false;
+			child.m_built = true;
+			// A label's text key, where the text table has one named after the field: "Class.m_field".
+			string key = field.DeclaringType.Name + "." + field.Name;
+			foreach (Component part in child.m_components)
+				if (part.GetType().GetField("m_textString") is FieldInfo text && text.FieldType == typeof(string) && string.IsNullOrEmpty((string)text.GetValue(part)) && IsTextKey != null && IsTextKey(key))
+					text.SetValue(part, key);
+			foreach (string[] w in s_wiring)
+				if (w[0] == owner.GetType().Name && w[1] == field.Name)
+				{
+					var part = (Behaviour)child.AddComponent(ComponentType(w[2]));
+					part.enabled = false;
+					((List<EventDelegate>)part.GetType().GetField(w[3]).GetValue(part)).Add(new EventDelegate { target = (MonoBehaviour)owner, methodName = w[4] });
+				}
+			for (Type t = type; t != null; t = t.BaseType)
+				if (t.Name == "GuiPanel") { if (child.m_asset) child.m_activeSelf = false; else s_panels.Add(child); }
 			if (comp is Camera && name.IndexOf("main", StringComparison.OrdinalIgnoreCase) >= 0 && !Engine.AllObjects().Any(g => g.tag == "MainCamera")) child.tag = "MainCamera";
 			Fill(child, depth + 1);
 			return type == typeof(GameObject) ? child : (object)comp;

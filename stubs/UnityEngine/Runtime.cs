@@ -37,17 +37,19 @@ namespace UnityEngine
 
 	public enum KeyCode { None = 0, Escape = 27, Delete = 127, PageUp = 280, PageDown = 281 }
 
-	// The player's finger is what the host taps: the button is down for that one frame. No key or axis is ever pressed.
+	// The player's finger is what the host taps, and a key what it presses: down for that one frame. No axis is ever moved.
 	public static class Input
 	{
 		static bool s_buttonDown;
+		static KeyCode s_keyDown;
 		public static Vector3 mousePosition { get; set; }
 		public static bool GetMouseButton(int button) { return button == 0 && s_buttonDown; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_buttonDown; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
+		public static bool GetKeyDown(KeyCode key) { return key != KeyCode.None && key == s_keyDown; }
 		public static float GetAxis(string axisName) { return 0f; }
 		public static void PressMouseButton() { s_buttonDown = true; }
-		internal static void EndFrame() { s_buttonDown = false; }
+		public static void PressKey(KeyCode key) { s_keyDown = key; }
+		internal static void EndFrame() { s_buttonDown = false; s_keyDown = KeyCode.None; }
 	}
 
 	public static class Debug

@@ -1,0 +1,62 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+/// <summary>
+/// Runs the host the way a player does: in a folder of its own holding a copy of the game data, with
+/// typed lines on standard input. The folder (and so the saves) stays for the next Run.
+/// </summary>
+public sealed class HostSession : IDisposable
+{
+	public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+	public HostSession()
+	{
+		string repo = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(repo, "Game.csproj")))
+			repo = Path.GetDirectoryName(repo);
+		CopyFolder(Path.Combine(repo, "Assets"), Path.Combine(Folder, "Assets"));
+	}
+
+	static void CopyFolder(string from, string to)
+	{
+		Directory.CreateDirectory(to);
+		foreach (string file in Directory.GetFiles(from))
+			File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+		foreach (string dir in Directory.GetDirectories(from))
+			CopyFolder(dir, Path.Combine(to, Path.GetFileName(dir)));
+	}
+
+	/// <summary>Starts the host on the scene (the game when null), types the lines, returns what it printed.</summary>
+	public string Run(string scene, params string[] lines)
+	{
+		ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll") + (scene == null ? "" : " " + scene))
+		{
+			WorkingDirectory = Folder,
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+			RedirectStandardError = true,
+		};
+		foreach (var setting in Settings)
+			info.Environment[setting.Key] = setting.Value;
+		using (Process process = Process.Start(info))
+		{
+			var error = process.StandardError.ReadToEndAsync();
+			var output = process.StandardOutput.ReadToEndAsync();
+			process.StandardInput.Write(string.Join("\n", lines) + "\n");
+			process.StandardInput.Close();
+			if (!process.WaitForExit(120000))
+				process.Kill();
+			return output.Result + error.Result;
+		}
+	}
+
+	public readonly System.Collections.Generic.Dictionary<string, string> Settings = new System.Collections.Generic.Dictionary<string, string>();
+
+	public string ReadFile(string path) { return File.ReadAllText(Path.Combine(Folder, path)); }
+
+	public void Dispose()
+	{
+		try { Directory.Delete(Folder, true); } catch (IOException) { }
+	}
+}

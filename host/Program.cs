@@ -1,5 +1,6 @@
 // The start, doing the engine's part: the kept manager object, the first scene, then frames driven by typed commands.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -21,14 +22,22 @@ static class Program
 		return p != null ? p.GetValue(self) : t.GetField(member, All)?.GetValue(self);
 	}
 	static bool Is(Component c, string typeName) { for (Type t = c.GetType(); t != null; t = t.BaseType) if (t.Name == typeName) return true; return false; }
+	// What a player types into or picks: a text field, a check box, a popup list.
+	static bool IsField(Component c) { return Is(c, "UIInput") || Is(c, "UIToggle") || Is(c, "UIPopupList"); }
 
-	static GameObject At(string path)
+	// Names from a root down; NAME#N is the N-th (from 0) of the children so named. send reaches an inactive object quietly.
+	static GameObject At(string path, bool quietIfInactive = false)
 	{
-		string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
-		Transform root = Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.parent == null && t.name == parts[0]);
-		Transform found = root == null ? null : parts.Length == 1 ? root : root.Find(parts[1]);
+		IEnumerable<Transform> among = Object.FindObjectsOfType<Transform>().Where(t => t.parent == null);
+		Transform found = null;
+		foreach (string[] part in path.Trim('/').Split('/').Select(p => p.Split('#')))
+		{
+			found = among.Where(t => t.name == part[0]).Skip(part.Length > 1 ? int.Parse(part[1]) : 0).FirstOrDefault();
+			if (found == null) break;
+			among = found.Cast<Transform>();
+		}
 		if (found == null) Console.WriteLine("[host] no object at " + path);
-		else if (!found.gameObject.activeInHierarchy) Console.WriteLine("[host] " + path + " is inactive");
+		else if (!found.gameObject.activeInHierarchy && !quietIfInactive) Console.WriteLine("[host] " + path + " is inactive");
 		return found?.gameObject;
 	}
 
@@ -48,7 +57,8 @@ static class Program
 	{
 		if (!t.gameObject.activeInHierarchy) return;
 		object text = t.GetComponents<Component>().Where(c => Is(c, "UILabel") || Is(c, "CustomLabel")).Select(c => Get(c, "text")).FirstOrDefault(x => x != null);
-		Console.WriteLine(indent + t.name + (text != null ? "  \"" + text + "\"" : ""));
+		object value = t.GetComponents<Component>().FirstOrDefault(IsField) is Component field ? Get(field, "value") : null;
+		Console.WriteLine(indent + t.name + (text != null ? "  \"" + text + "\"" : "") + (value != null ? "  [" + value + "]" : ""));
 		foreach (Transform c in t) Show(c, indent + "  ");
 	}
 
@@ -76,7 +86,7 @@ static class Program
 						for (int i = 0; Time.time < end && i < float.Parse(w[1]) * 600 && !Engine.QuitRequested; i++) Engine.Frame();
 						break;
 					case "send":
-						if ((go = At(w[1])) == null) break;
+						if ((go = At(w[1], true)) == null) break;
 						if (!Engine.Send(go, w[2], w.Length > 3 ? w[3] : null, true)) Console.WriteLine("[host] no receiver for " + w[2]);
 						Frames(1);
 						break;
@@ -93,8 +103,9 @@ static class Program
 						break;
 					case "type":
 						if ((go = At(w[1])) == null) break;
-						Component input = go.GetComponents<Component>().First(c => Is(c, "UIInput"));
-						input.GetType().GetProperty("value").SetValue(input, line.Trim().Split(new[] { ' ' }, 3)[2]);
+						Component input = go.GetComponents<Component>().First(IsField);
+						PropertyInfo value = input.GetType().GetProperty("value");
+						value.SetValue(input, Convert.ChangeType(line.Trim().Split(new[] { ' ' }, 3)[2], value.PropertyType));
 						Frames(1);
 						break;
 					case "show":

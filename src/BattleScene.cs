@@ -752,7 +752,7 @@ public class BattleScene : FFMonoBehaviour
 
 	private void CheckAutoBattle()
 	{
-		if(m_autoBattleButton.onOff == false)
+		if(reserveAutoBattle == false)
 		{
 			return;
 		}

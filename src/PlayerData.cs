@@ -205,6 +205,7 @@ public class PlayerData
 				break;
 			}
 		}
+		this.SavePlayerData (this.m_saveData);
 	}
 	
 	/// <summary>

@@ -40,8 +40,8 @@ public class UnitInfoPanel : GuiPanel
 		}
 		m_unitIndex = unitIndex;
 
-		// The player's own unit goes by the name the player chose.
-		if (m_isPlayer())
+		// The player's own unit goes by the name the player chose. A screen refreshes it before its first opening too.
+		if (m_isPlayer != null && m_isPlayer())
 		{
 			m_nameLabel.SetText(UserInfo.Instance.playerData.playerName);
 		}

@@ -7,7 +7,7 @@ public class UIPopupList : MonoBehaviour
 	public List<string> items = new List<string>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
-	[SerializeField] string m_value;
+	[SerializeField] string m_value = string.Empty;
 
 	public string value
 	{

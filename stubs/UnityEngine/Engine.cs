@@ -97,7 +97,7 @@ namespace UnityEngine
 			if (!s_deferAwake && go.activeInHierarchy) Wake(c);
 			return c;
 		}
-		static void Wake(Component c)
+		internal static void Wake(Component c)
 		{
 			if (!s_awake.Contains(c))
 			{
@@ -264,6 +264,7 @@ namespace UnityEngine
 			}
 			finally { s_deferAwake = defer; }
 			Activate(copy);
+			if (src.m_asset && SceneBuilder.s_effects.Contains(src.name)) Destroy(copy, 1f);
 			return original is GameObject ? copy : map[original];
 		}
 		static Object CloneAsset(Object original)

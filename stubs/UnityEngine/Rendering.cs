@@ -142,18 +142,26 @@ namespace UnityEngine
 
 	public class AnimationState
 	{
+		internal float m_length = 1f, m_startTime = -1f;
 		public string name { get; set; }
 		public WrapMode wrapMode { get; set; }
 	}
 
-	// No animation clips came with the project, so there are no states and nothing plays.
+	// No animation clips came with the project: a model stands in with the clips the code names, a second long each.
+	// A played clip runs for its length of game time and draws nothing.
 	public class Animation : Behaviour, IEnumerable
 	{
-		readonly List<AnimationState> m_states = new List<AnimationState>();
+		readonly List<AnimationState> m_states = new[] { "idle", "attack01", "run", "die" }.Select(n => new AnimationState { name = n }).ToList();
 		public IEnumerator GetEnumerator() { return m_states.GetEnumerator(); }
-		public bool Play(string animation) { return false; }
-		public bool IsPlaying(string name) { return false; }
-		public void Stop() { }
+		public bool Play(string animation)
+		{
+			Stop();
+			AnimationState state = m_states.Find(s => s.name == animation);
+			if (state != null) state.m_startTime = Time.time;
+			return state != null;
+		}
+		public bool IsPlaying(string name) { return m_states.Any(s => s.name == name && s.m_startTime >= 0f && Time.time < s.m_startTime + s.m_length); }
+		public void Stop() { foreach (AnimationState s in m_states) s.m_startTime = -1f; }
 	}
 
 	public class AudioClip : Object { }

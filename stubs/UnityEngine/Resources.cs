@@ -111,8 +111,33 @@ namespace UnityEngine
 		public static Func<string, bool> IsTextKey;
 
 		// The editor's event wiring that the code relies on: owner class, its field, the component on that field's object,
-		// the component's event list, the owner's method. The code enables the component when it is due, so it starts disabled.
-		static readonly string[][] s_wiring = { new[] { "FadeInManager", "m_ciTexture", "TweenAlpha", "onFinished", "EndAlpha" } };
+		// the component's event list, the owner's method. An added component (a tween) starts disabled, as the code enables
+		// it when it is due; the field's own component (a popup list whose change the code expects to reach its handler) is wired as it is.
+		static readonly string[][] s_wiring =
+		{
+			new[] { "FadeInManager", "m_ciTexture", "TweenAlpha", "onFinished", "EndAlpha" },
+			new[] { "STBuffInfo", "m_buffTypeList", "UIPopupList", "onChange", "ChangeType" },
+			new[] { "STSkillInfo", "m_skillLevelList", "UIPopupList", "onChange", "ChangeLevel" },
+			new[] { "StageToolScene", "m_currDifficultList", "UIPopupList", "onChange", "ChangeDifficult" },
+			new[] { "UTGradeInfo", "m_currGradeList", "UIPopupList", "onChange", "ChangeGrade" },
+		};
+
+		// Objects the editor placed in a scene that no field refers to (the code reaches them through X.Instance): scene, then objects.
+		static readonly string[][] s_sceneObjects =
+		{
+			new[] { "BattleScene", "BattleCamera", "BattleSpeedManager", "CutSceneManager" },
+			new[] { "SDToolScene", "TileManager", "SkillManager", "SkillDirectionManager", "SDToolControllerPanel", "SDToolCamera" },
+		};
+
+		// Children the editor placed under a field's object: owner class, field, what each is built from (a class or prefab name), count.
+		// The job grid holds one row per player job (PlayerMainPanel.Refresh); the sprite tool shoots the unit model put on its stand;
+		// a skill's range grid is 7x7 blank cells that DetailSkillInfo gives a sprite each when it paints them.
+		static readonly string[][] s_children = { new[] { "PlayerMainPanel", "m_jobList", "PlayerJobList", "5" }, new[] { "SpriteToolScene", "m_modelPos", "Knight", "1" },
+			new[] { "DetailSkillInfo", "m_tileRadiusGrid", "Cell", "49" } };
+
+		// Particle effects that end themselves when played (DeadState and a skill direction's effect step wait for the clone to go);
+		// the prefabs that the code destroys itself (BorderAlert, CastingCircle, buff effects) stay. Their clones live a second.
+		internal static readonly HashSet<string> s_effects = new HashSet<string> { "DeadEffect", "PlayerGen", "EnemyGen", "RegistEffect" };
 
 		static Type ComponentType(string name)
 		{
@@ -140,6 +165,9 @@ namespace UnityEngine
 			Debug.Log("[Scene] " + name);
 			BuildUIRoot();
 			Build(name, false);
+			foreach (string[] objects in s_sceneObjects)
+				if (objects[0] == name)
+					foreach (string part in objects.Skip(1)) Build(part, false);
 		}
 
 		// Every scene of the game has the UI toolkit's root: "UIRoot" / "Camera" (the UI camera) / "Center" (the anchor that 2D prefabs join).
@@ -170,12 +198,14 @@ namespace UnityEngine
 				else go.m_blank = asset && components.Length == 0;
 				foreach (Type c in components) go.AddComponent(c);
 				Fill(go, 0);
-				if (!asset && components.Length == 0 && !Engine.AllObjects().Any(g => g.tag == "MainCamera")) new GameObject("MainCamera", typeof(Camera)).tag = "MainCamera";
+				if (!asset && !deferWas && components.Length == 0 && !Engine.AllObjects().Any(g => g.tag == "MainCamera")) new GameObject("MainCamera", typeof(Camera)).tag = "MainCamera";
 			}
 			finally { Engine.s_deferAwake = deferWas; Engine.s_buildingAsset = assetWas; }
+			// A part of an object being built (a child placed in the editor) is finished with it.
+			if (deferWas) return go;
 			GameObject[] panels = s_panels.ToArray();
 			s_panels.Clear();
-			if (!asset && !deferWas)
+			if (!asset)
 			{
 				Engine.Activate(go);
 				foreach (GameObject panel in panels) panel.SetActive(false);
@@ -185,9 +215,9 @@ namespace UnityEngine
 
 		static bool IsReference(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
 
-		static void Fill(GameObject node, int depth)
+		static void Fill(GameObject node, int depth, Component only = null)
 		{
-			foreach (Component c in node.m_components.ToArray())
+			foreach (Component c in only != null ? new[] { only } : node.m_components.ToArray())
 			{
 				if (!(c is MonoBehaviour) || c.GetType().Namespace == "UnityEngine") continue;
 				foreach (FieldInfo f in Engine.AllFields(c.GetType(), typeof(MonoBehaviour)))
@@ -274,11 +304,31 @@ namespace UnityEngine
 		internal static Component EditorComponent(GameObject go, Type type)
 		{
 			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return null;
-			if (IsStandIn(type) || go.m_blank && go.m_components.All(c => IsStandIn(c.GetType()))) return go.AddComponent(type);
-			return null;
+			if (!IsStandIn(type) && !(go.m_blank && go.m_components.All(c => IsStandIn(c.GetType())))) return null;
+			// Added now, it gets what the editor had set before it wakes.
+			bool deferWas = Engine.s_deferAwake, assetWas = Engine.s_buildingAsset;
+			Engine.s_deferAwake = true;
+			Engine.s_buildingAsset = go.m_asset;
+			int built = go.transform.childCount;
+			Component part;
+			try
+			{
+				part = go.AddComponent(type);
+				Fill(go, 0, part);
+			}
+			finally { Engine.s_deferAwake = deferWas; Engine.s_buildingAsset = assetWas; }
+			if (deferWas) return part;
+			GameObject[] panels = s_panels.ToArray();
+			s_panels.Clear();
+			if (!go.activeInHierarchy) return part;
+			Engine.Wake(part);
+			foreach (Transform child in go.transform.m_children.Skip(built).ToArray()) Engine.Activate(child.gameObject);
+			foreach (GameObject panel in panels) panel.SetActive(false);
+			return part;
 		}
 
-		// Panels (GuiPanel and its kind) are hidden until opened. In a scene they wake with it and are then hidden, as an editor
+		// Panels (GuiPanel and its kind, and a class named ...Panel that declares its own SetActive: the code shows it when due) are
+		// hidden until opened. In a scene they wake with it and are then hidden, as an editor
 		// object that is active and hides at start: their Instance is set from the start, and one that hides itself in Awake
 		// (BattleInfoPanel) works. In a prefab they stay inactive and wake when first shown.
 		static object MakeChild(Component owner, FieldInfo field, string name, Type type, int depth)
@@ -290,22 +340,30 @@ namespace UnityEngine
 			// Parts that take clicks carry a collider in the editor; which ones is not known, so every part gets one.
 			if (child.GetComponent<Collider>() == null) child.AddComponent<BoxCollider>();
 			child.m_built = true;
-			// A label's text key, where the text table has one named after the field: "Class.m_field".
+			// A label's text key, where the text table has one named after the field: "Class.m_field", or for a part of a part
+			// (a button's label) "Class.m_button.m_field".
 			string key = field.DeclaringType.Name + "." + field.Name;
+			FieldInfo outer = owner.transform.parent?.gameObject.m_components.Select(c => c.GetType().GetField(owner.name)).FirstOrDefault(f => f != null);
+			if (outer != null && IsTextKey != null && IsTextKey(outer.DeclaringType.Name + "." + owner.name + "." + field.Name))
+				key = outer.DeclaringType.Name + "." + owner.name + "." + field.Name;
 			foreach (Component part in child.m_components)
 				if (part.GetType().GetField("m_textString") is FieldInfo text && text.FieldType == typeof(string) && string.IsNullOrEmpty((string)text.GetValue(part)) && IsTextKey != null && IsTextKey(key))
 					text.SetValue(part, key);
 			foreach (string[] w in s_wiring)
 				if (w[0] == owner.GetType().Name && w[1] == field.Name)
 				{
-					var part = (Behaviour)child.AddComponent(ComponentType(w[2]));
-					part.enabled = false;
+					var part = (Behaviour)(comp != null && comp.GetType().Name == w[2] ? comp : child.AddComponent(ComponentType(w[2])));
+					if (part != comp) part.enabled = false;
 					((List<EventDelegate>)part.GetType().GetField(w[3]).GetValue(part)).Add(new EventDelegate { target = (MonoBehaviour)owner, methodName = w[4] });
 				}
-			for (Type t = type; t != null; t = t.BaseType)
-				if (t.Name == "GuiPanel") { if (child.m_asset) child.m_activeSelf = false; else s_panels.Add(child); }
+			bool panel = type.Name.EndsWith("Panel") && type.GetMethod("SetActive", BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly) != null;
+			for (Type t = type; t != null && !panel; t = t.BaseType) panel = t.Name == "GuiPanel";
+			if (panel) { if (child.m_asset) child.m_activeSelf = false; else s_panels.Add(child); }
 			if (comp is Camera && name.IndexOf("main", StringComparison.OrdinalIgnoreCase) >= 0 && !Engine.AllObjects().Any(g => g.tag == "MainCamera")) child.tag = "MainCamera";
 			Fill(child, depth + 1);
+			foreach (string[] e in s_children)
+				if (e[0] == owner.GetType().Name && e[1] == field.Name)
+					for (int i = 0; i < int.Parse(e[3]); i++) Build(e[2], child.m_asset).transform.SetParent(child.transform, false);
 			return type == typeof(GameObject) ? child : (object)comp;
 		}
 	}

@@ -104,27 +104,44 @@ public class ActivityTests
 	}
 
 	[Fact]
-	public void A3_RunesAreMadeOneAndTenSoldAndStrengthened()
+	public void A3_RunesAreMadeOneAndTenSoldComposedEvolvedAndStrengthened()
 	{
-		string output = Play(Backup(items: "<Item Index=\"21\" Num=\"1\" /><Item Index=\"24\" Num=\"12\" />"), out XmlDocument saved, null,
+		// Level 10 runes stay out of the strengthening list: High Move, then the Normal ones by name (Block, Critical, Evade, Move x3).
+		string runes = "<Rune>" + string.Concat(new[] { "High Move", "Normal Block", "Normal Critical", "Normal Evade", "Normal Move", "Normal Move", "Normal Move" }.Select((r, i) =>
+			"<Rune Array=\"" + i + "\" ItemIndex=\"" + (r[0] == 'H' ? 31 : 30) + "\" ItemGrade=\"" + r.Split(' ')[0] + "\"><Main Array=\"0\" Status=\"" + r.Split(' ')[1] + "\" Level=\"10\" /></Rune>")) + "</Rune>";
+		string compose = Lab + "/m_compositeRunePanel/m_enhanceRuneGrid/EnhanceRuneIcon#", evolve = Lab + "/m_evolutionRunePanel/m_enhanceRuneGrid/EnhanceRuneIcon#";
+		string output = Play(Backup(items: "<Item Index=\"21\" Num=\"1\" /><Item Index=\"24\" Num=\"12\" />", more: runes), out XmlDocument saved, null,
 			"send " + Lab + " OpenPanel", "wait 1",
 			"send " + Lab + "/m_makeRunePanel MakeRune", "wait 1", "show " + Lab + "/m_gainEnhanceRunePanel/m_gainLabel",
 			"send " + Lab + "/m_gainEnhanceRunePanel GainEnhanceRuneOK", "wait 1",
 			"send " + Lab + "/m_makeRunePanel Make10Rune", "wait 1",
 			"send " + Lab + "/m_gain10EnhanceRunePanel/m_makeRuneList0 Sell", "show UIRoot",
 			"send " + Lab + "/m_gain10EnhanceRunePanel AllSellEnhanceRune", "wait 1", "show UIRoot",
+			"send " + Lab + " CompositeRune", "wait 1", "send " + compose + "1 EnhanceRuneIconClick", "send " + compose + "0 EnhanceRuneIconClick", "show UIRoot",
+			"send " + compose + "2 EnhanceRuneIconClick", "show " + Lab + "/m_compositeRunePanel/m_goldIcon", "send " + Lab + "/m_compositeRunePanel RuneCompositeOK", "wait 1",
+			"send " + Lab + "/m_gainEnhanceRunePanel GainEnhanceRuneOK", "send " + Lab + " EvolutionRune", "wait 1",
+			"send " + evolve + "1 EnhanceRuneIconClick", "send " + evolve + "2 EnhanceRuneIconClick", "send " + evolve + "3 EnhanceRuneIconClick", "send " + evolve + "4 EnhanceRuneIconClick",
+			"send " + Lab + "/m_evolutionRunePanel RuneEvolutionOK", "wait 1", "send " + Lab + "/m_gainEnhanceRunePanel SellEnhanceRune", "show UIRoot",
 			"send " + Lab + " StrengthenRune", "wait 1",
 			"send " + Lab + "/m_strengthenRunePanel/m_enhanceRuneGrid/EnhanceRuneIcon EnhanceRuneIconClick",
 			"send " + Lab + "/m_strengthenRunePanel RuneStrengthenOK", "wait 2");
 
 		Assert.Matches("\"Gained [A-Za-z ]*Rune\"", output);
 		int[] sold = System.Text.RegularExpressions.Regex.Matches(output, "Sold the rune for (\\d+) gold").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
-		Assert.Equal(2, sold.Length);
+		Assert.Equal(3, sold.Length);
 		Assert.Contains(sold[0], new[] { 100, 200, 400 });
 		Assert.InRange(sold[1], 900, 3600);
-		Assert.Equal(1, saved.SelectNodes("ROOT/Rune/Rune").Count);
-		Assert.Contains(50000 - int.Parse(Saved(saved, "Inven/Item[@Index='2']/@Num")), new[] { 200, 560, 1200 });
-		Assert.Equal((100000 - 22000 + sold.Sum()).ToString(), Saved(saved, "Inven/Item[@Index='1']/@Num"));
+		// A High rune is refused beside a Normal one; two Normal runes compose for 10,000 gold and 4,000 soul, Block kept at 10 - 5 with Critical added.
+		Assert.Contains("Runes must be of the same grade.", output);
+		Assert.Contains("\"10,000\"", output);
+		Assert.Equal(new[] { "Block", "5", "Critical" }, new[] { "Main[@Array='0']/@Status", "Main[@Array='0']/@Level", "Main[@Array='1']/@Status" }
+			.Select(a => Saved(saved, "Rune/Rune[Main/@Array='1']/" + a)));
+		// Four level 10 Normal runes evolve into a High one, sold for 200 gold; the made rune, the composed one and High Move stay.
+		Assert.Equal(200, sold[2]);
+		Assert.Equal(3, saved.SelectNodes("ROOT/Rune/Rune").Count);
+		Assert.Null(saved.SelectSingleNode("ROOT/Rune/Rune[Main/@Status='Evade']"));
+		Assert.Contains(50000 - 4000 - int.Parse(Saved(saved, "Inven/Item[@Index='2']/@Num")), new[] { 200, 560, 1200 });
+		Assert.Equal((100000 - 22000 - 10000 + sold.Sum()).ToString(), Saved(saved, "Inven/Item[@Index='1']/@Num"));
 	}
 
 	[Fact]

@@ -212,6 +212,7 @@ public class BattleAiTests : IClassFixture<BattleAiTests.Battle>
 			(AiType.PatrolAlertAI, false, false, AiType.PatrolAlertAI, false),
 			(AiType.PatrolAlertAI, true, true, AiType.AttackerAI, true),
 			(AiType.NexusMarchAI, true, true, AiType.AttackerAI, false),
+			(AiType.NexusMarchAI, false, false, AiType.NexusMarchAI, false),	// marches on the player's nexus
 			(AiType.AlertAI, false, false, AiType.AlertAI, false),
 			(AiType.AlertAI, true, true, AiType.AttackerAI, true),
 		};
@@ -221,13 +222,22 @@ public class BattleAiTests : IClassFixture<BattleAiTests.Battle>
 			Gob.ChangeAI(AiType.SleepAI);
 			if (row.ai == AiType.AlertAI && row.near)
 				m_battle.Put(Def, 5, 3);	// inside the first alert range, the basic attack's reach
+			Unit nexus = null;
+			if (row.ai == AiType.NexusMarchAI && !row.near)
+			{
+				m_battle.Put(Beast, 3, 7);	// the nexus one way, the players the other
+				nexus = ObjectManager.Instance.AddUnit(Util.ChangeFromUnitNameToUnitIndex("Nexus"), T(7, 7), 1, 1, TeamIndex.PLAYER, AiType.None);
+			}
 			Tile start = Beast.GetCurrTile();
 			var r = m_battle.Think(Beast);
 			string what = row.ai + (row.near ? " near" : " far");
 			Assert.True(row.acts == (r.skill != null), what);
 			Assert.True(Beast.GetAi().GetType().Name == row.after.ToString(), what + ": " + Beast.GetAi().GetType().Name);
+			Tile goal = Beast.GetAi().IsPatrolAI() ? T(5, 7) : nexus?.GetCurrTile();
 			if (!row.acts)
-				Assert.True(Beast.GetAi().IsPatrolAI() ? D(r.move, T(5, 7)) < D(start, T(5, 7)) : r.move == start, what + " moved");
+				Assert.True(goal != null ? D(r.move, goal) < D(start, goal) : r.move == start, what + " moved");
+			if (nexus != null)
+				ObjectManager.Instance.RemoveObject(nexus);
 			Assert.True(row.wakes == Gob.GetAi() is AttackerAI, what + " goblin");
 		}
 

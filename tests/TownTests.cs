@@ -129,20 +129,28 @@ public class TownTests
 	}
 
 	[Fact]
-	public void T3_TheSkillPanelListsAUnitsSkillsAndItsFreeSlotsAndDetailsOne()
+	public void T3_ASkillIsLearnedFromItsBookStrengthenedForGoldAndStonesAndRemoved()
 	{
 		const string Skill = "TownScene/m_skillPanel";
-		string o = Play(Backup(Knight, new int[0]), out XmlDocument saved, "send " + Team + " OpenPanel", "send " + Team + "/m_teamListPanel TeamSelect 11",
+		string o = Play(Backup(Knight, new[] { 1, 10000, 5, 10, 80, 2 }), out XmlDocument saved, "send " + Team + " OpenPanel", "send " + Team + "/m_teamListPanel TeamSelect 11",
 			"send " + Team + " SkillEnter", "show " + Skill + "/m_belongSkillListGrid", "send " + Skill + "/m_belongSkillListGrid/SkillList SkillListButton",
 			"show " + Skill + "/m_strengthenDetailInfo", "send " + Skill + " SkillSelect", "show " + Skill + "/m_selectSkillListGrid",
-			"send " + Skill + "/m_selectSkillListGrid/SkillList SkillListButton", "show TownScene/m_skillLearnPanel", "send TownScene/m_skillLearnPanel SkillLearnPanelExit",
+			"send " + Skill + "/m_selectSkillListGrid/SkillList SkillListButton", "show TownScene/m_skillLearnPanel", "send TownScene/m_skillLearnPanel/m_buySkillLIstGrid/LearnSkillList SkillLearn",
+			"send TownScene/m_learnSkillConfirmPanel YesButton", "send " + Skill + " SkillDoStrengthen", "show TownScene/m_skillStrengthenConfirmPanel",
+			"send TownScene/m_skillStrengthenConfirmPanel YesButton", "show " + Skill + "/m_goldIcon", "send " + Skill + " SkillDoRemove", "send TownScene/m_removeSkillConfirmPanel YesButton",
 			"send " + Skill + " SkillBelong", "send " + Skill + " SkillExit");
 
 		Assert.Equal("Counter Rest Attack Shield Bash", string.Join(" ", Regex.Matches(Shown(o, Skill + "/m_belongSkillListGrid"), "m_text  \"([^\"]+)\"").Select(m => m.Groups[1].Value)));
 		Assert.Matches("m_nameLabel\\s+m_text  \"Counter\"\\s+m_enableUseTypeLabel\\s+m_text  \"Basic Skill\"\\s+m_skillTypeLabel\\s+m_text  \"Active\"", o);
-		// Grade 2 gives Knight two slots for learned skills, both free; with no skill book the learn list is empty.
+		// Grade 2 gives Knight two slots for learned skills, both free; the common Guard book is offered to a defender.
 		Assert.Equal(2, Regex.Matches(Shown(o, Skill + "/m_selectSkillListGrid"), "m_text  \"\"").Count);
-		Assert.Matches("m_skillLearnPanel\\s+m_dragPanel\\s+m_buySkillLIstGrid\\s+>", o);
+		Assert.Matches("LearnSkillList\\s+m_skillNameLabel\\s+m_text  \"Guard\"\\s+m_numLabel\\s+m_text  \"x2\"", o);
+		// At max grade 3 level n costs 2500 * 2^n gold and 3n stones: 5,000 and 3 for level 1, then 10,000 and 6 for level 2.
+		Assert.Matches("m_goldIcon\\s+m_iconSprite\\s+m_numLabel\\s+m_text  \"5,000\"\\s+m_skillStoneIcon\\s+m_iconSprite\\s+m_numLabel\\s+m_text  \"3\"", Shown(o, "TownScene/m_skillStrengthenConfirmPanel"));
+		Assert.Contains("\"10,000\"", Shown(o, Skill + "/m_goldIcon"));
+		Assert.Equal(new[] { 5000, 7, 1 }, new[] { 1, 5, 80 }.Select(i => Item(saved, i)));
+		Assert.Null(saved.SelectSingleNode("ROOT/Team/Mate/Skill[@Index='20']"));
+		Assert.Equal(new[] { "1", "1", "1" }, new[] { "NumLearnSkill", "NumStrengthenSkill", "NumRemoveSkill" }.Select(a => saved.SelectSingleNode("ROOT/Player/@" + a).Value));
 	}
 
 	[Fact]
@@ -182,7 +190,8 @@ public class TownTests
 			out XmlDocument saved, ("send " + Shop + " OpenPanel\nshow " + Shop + "\nsend " + Shop + "/m_shopList0 ShopBuyClick\nshow " + Shop + "/m_comfirmPanel\n"
 			+ "send " + Shop + "/m_comfirmPanel CompleteTrade\nshow " + Shop + "/m_shopList0\n" + refresh + "\nsend " + Shop + "/m_refreshConfirm FreeClick\nwait 1\n"
 			+ refresh + "\nsend " + Shop + "/m_refreshConfirm GoldClick\nwait 1\n" + refresh + "\nsend " + Shop + "/m_refreshConfirm CrystalClick\nwait 1\n"
-			+ refresh + "\nsend " + Shop + "/m_refreshConfirm ClickCancelRefresh").Split('\n'));
+			+ refresh + "\nsend " + Shop + "/m_refreshConfirm ClickCancelRefresh\nsend " + Shop + "/m_menuButtonList/ShopCategoryList#5 ClickCategory\n"
+			+ "send " + Shop + "/m_shopList0 ShopBuyClick\nsend " + Shop + "/m_comfirmPanel CompleteTrade\nwait 1\nshow " + Shop + "/m_resultPanel").Split('\n'));
 
 		// 400 gold at 15% off is 340; the one in stock sells out.
 		Assert.Contains("\"Red Rune 5\"", o);
@@ -197,6 +206,9 @@ public class TownTests
 		Assert.Equal(10000 - 340 - 400, Item(saved, 1));
 		Assert.Equal(new[] { 5, 4 }, new[] { Item(saved, 20), Item(saved, 3) });
 		Assert.Equal(new[] { "0", "3", "1" }, new[] { "FreeNum", "GoldNum", "CrystalNum" }.Select(a => saved.SelectSingleNode("ROOT/Shop/@" + a).Value));
+		// Fifty crystals bought with money: the billing stand-in leaves them unpaid and the result panel says so.
+		Assert.Matches("m_title\\s+m_text  \"Purchase\"\\s+m_text\\s+m_text  \"The purchase was not made.\"", o);
+		Assert.Equal("0", saved.SelectSingleNode("ROOT/Player/@BuyCrystal").Value);
 	}
 
 	[Fact]

@@ -13,17 +13,9 @@ public class LevelExpTable
 
 	public static void LoadScript(string fileName, Dictionary<int, LevelExpTable> list)
 	{
-		TextAsset asset = Resources.Load(fileName) as TextAsset;
-
-		string[] lines = asset.text.Replace("\r", string.Empty).Split('\n');
-		string[] header = lines[0].Split(',');
-
-		for(int i=1; i<lines.Length; ++i)
+		string[] header;
+		foreach(string[] values in Util.LoadCsvRows(fileName, out header))
 		{
-			if(lines[i] == string.Empty)
-				continue;
-
-			string[] values = lines[i].Split(',');
 			int level = 0;
 			LevelExpTable script = new LevelExpTable();
 

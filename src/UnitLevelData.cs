@@ -17,17 +17,9 @@ public class UnitLevelData
 	//유닛 인덱스마다 등급순 배열 (등급 1 이 0번)
 	public static void LoadScript(string fileName, Dictionary<int, UnitLevelData[]> list)
 	{
-		TextAsset asset = Resources.Load(fileName) as TextAsset;
-
-		string[] lines = asset.text.Replace("\r", string.Empty).Split('\n');
-		string[] header = lines[0].Split(',');
-
-		for(int i=1; i<lines.Length; ++i)
+		string[] header;
+		foreach(string[] values in Util.LoadCsvRows(fileName, out header))
 		{
-			if(lines[i] == string.Empty)
-				continue;
-
-			string[] values = lines[i].Split(',');
 			int unitIndex = 0;
 			int grade = 1;
 			UnitLevelData data = new UnitLevelData();

@@ -49,6 +49,24 @@ public static class Util
 	#endregion
 
 	#region Script lookup
+	/// <summary>
+	/// The rows of a csv table, each split into cells, under its header line of column names.
+	/// </summary>
+	public static List<string[]> LoadCsvRows(string fileName, out string[] header)
+	{
+		TextAsset asset = Resources.Load(fileName) as TextAsset;
+		string[] lines = asset.text.Replace("\r", string.Empty).Split('\n');
+		header = lines[0].Split(',');
+
+		List<string[]> rows = new List<string[]>();
+		for(int i=1; i<lines.Length; ++i)
+		{
+			if(lines[i] != string.Empty)
+				rows.Add(lines[i].Split(','));
+		}
+		return rows;
+	}
+
 	// Every lookup by index name gives 0 when the name is unknown.
 	public static int ChangeFromUnitNameToUnitIndex(string unitIndexName)
 	{

@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Xml;
 
 /// <summary>
 /// Runs the host the way a player does: in a folder of its own holding a copy of the game data, with
@@ -54,6 +56,27 @@ public sealed class HostSession : IDisposable
 	public readonly System.Collections.Generic.Dictionary<string, string> Settings = new System.Collections.Generic.Dictionary<string, string>();
 
 	public string ReadFile(string path) { return File.ReadAllText(Path.Combine(Folder, path)); }
+
+	/// <summary>
+	/// A returning player: the cloud backup is restored through the sign-in, the lines are typed, and the game backs
+	/// up again; returns what the host printed, and the closing backup in saved.
+	/// </summary>
+	public static string PlayFromBackup(string backup, out XmlDocument saved, string adResult, params string[] lines)
+	{
+		using (HostSession session = new HostSession())
+		{
+			Directory.CreateDirectory(Path.Combine(session.Folder, "Saves", "Snapshots"));
+			File.WriteAllText(Path.Combine(session.Folder, "Saves", "Snapshots", "FirstTactics"), backup);
+			if (adResult != null)
+				session.Settings["GAME_AD_RESULT"] = adResult;
+			string[] signIn = { "wait 7", "send LoginScene/m_settingLanguagePanel SelectEnglish", "wait 2", "send LoginScene/m_andMenuPanel LoadData", "wait 5" };
+			string[] backUp = { "key Escape", "wait 1", "send UIRoot/Camera/Center/GameEndPanel BackupData", "wait 1" };
+			string output = session.Run(null, signIn.Concat(lines).Concat(backUp).ToArray());
+			saved = new XmlDocument();
+			saved.LoadXml(session.ReadFile("Saves/Snapshots/FirstTactics"));
+			return output;
+		}
+	}
 
 	public void Dispose()
 	{

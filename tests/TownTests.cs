@@ -26,17 +26,7 @@ public class TownTests
 
 	static string Play(string backup, out XmlDocument saved, params string[] lines)
 	{
-		using (HostSession session = new HostSession())
-		{
-			Directory.CreateDirectory(Path.Combine(session.Folder, "Saves", "Snapshots"));
-			File.WriteAllText(Path.Combine(session.Folder, "Saves", "Snapshots", "FirstTactics"), backup);
-			string[] signIn = { "wait 7", "send LoginScene/m_settingLanguagePanel SelectEnglish", "wait 2", "send LoginScene/m_andMenuPanel LoadData", "wait 5" };
-			string[] backUp = { "key Escape", "wait 1", "send UIRoot/Camera/Center/GameEndPanel BackupData", "wait 1" };
-			string output = session.Run(null, signIn.Concat(lines).Concat(backUp).ToArray());
-			saved = new XmlDocument();
-			saved.LoadXml(session.ReadFile("Saves/Snapshots/FirstTactics"));
-			return output;
-		}
+		return HostSession.PlayFromBackup(backup, out saved, null, lines);
 	}
 
 	static int Item(XmlDocument saved, int index)

@@ -43,9 +43,4 @@ public class BattleMapToolLoadPanel : GuiPanel
 
 		ClosePanel ();
 	}
-
-	void Exit ()
-	{
-		ClosePanel ();
-	}
 }

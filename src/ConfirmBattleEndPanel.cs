@@ -19,9 +19,4 @@ public class ConfirmBattleEndPanel : GuiPanel
 			BattleScene.Instance.EndBattle(false);
 		}
 	}
-
-	public void BattleEndCancel()
-	{
-		ClosePanel();
-	}
 }

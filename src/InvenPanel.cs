@@ -65,9 +65,4 @@ public class InvenPanel : GuiPanel
 	{
 		m_lumpSellPanel.OpenPanel();
 	}
-
-	public void InvenExit()
-	{
-		ClosePanel();
-	}
 }

@@ -12,9 +12,4 @@ public class MasuPanel : GuiPanel
 		UserInfo.Instance.achivementData.AddMeetMasu();
 		FFMonoBehaviourManager.Instance.SendEventActionMessage(ActionEventMessage.MeetMasu);
 	}
-
-	public void OKButton()
-	{
-		ClosePanel();
-	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the game engine: the player loop (life cycle, coroutines, Invoke, messages, Destroy, Instantiate).
+// Stand-in for the game engine: the player loop (life cycle, coroutines, messages, Destroy, Instantiate).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,11 +11,9 @@ namespace UnityEngine
 	{
 		const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
 		class PendingDestroy { public Object obj; public float at; }
 
 		static readonly List<GameObject> s_roots = new List<GameObject>();
-		static readonly List<Invocation> s_invokes = new List<Invocation>();
 		static readonly List<PendingDestroy> s_destroys = new List<PendingDestroy>();
 		static readonly HashSet<Component> s_awake = new HashSet<Component>();
 		static readonly HashSet<Component> s_started = new HashSet<Component>();
@@ -82,7 +80,7 @@ namespace UnityEngine
 				if (m == null) continue;
 				any = true;
 				object r = CallWithArg(c, methodName, value, true);
-				if (r is IEnumerator e) StartCoroutine(mb, e, null);
+				if (r is IEnumerator e) StartCoroutine(mb, e);
 			}
 			return any;
 		}
@@ -126,8 +124,8 @@ namespace UnityEngine
 			}
 		}
 
-		// --- coroutines and Invoke ---
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		// --- coroutines ---
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (!owner.gameObject.activeInHierarchy)
@@ -135,7 +133,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var co = new Coroutine { m_owner = owner, m_routine = routine, m_methodName = methodName };
+			var co = new Coroutine { m_owner = owner };
 			co.m_stack.Push(routine);
 			owner.m_coroutines.Add(co);
 			Step(co);
@@ -158,7 +156,6 @@ namespace UnityEngine
 				}
 				object y = top.Current;
 				if (y is IEnumerator nested) { co.m_stack.Push(nested); continue; }
-				if (y is WaitForSeconds w) co.m_resumeAt = Time.time + w.m_seconds;
 				co.m_wait = y;
 				co.m_waitFrame = Time.frameCount;
 				return;
@@ -174,7 +171,6 @@ namespace UnityEngine
 			object w = co.m_wait;
 			if (w is WaitForEndOfFrame) return endOfFrame;
 			if (endOfFrame || co.m_waitFrame == Time.frameCount) return false;
-			if (w is WaitForSeconds) return Time.time >= co.m_resumeAt;
 			if (w is Coroutine other) return other.m_done;
 			return true;
 		}
@@ -183,22 +179,6 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in LiveBehaviours())
 				foreach (Coroutine co in mb.m_coroutines.ToArray())
 					if (!co.m_done && Ready(co, endOfFrame)) Step(co);
-		}
-		internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat)
-		{
-			s_invokes.Add(new Invocation { owner = mb, method = method, at = Time.time + time, repeat = repeat });
-		}
-		internal static void CancelInvoke(MonoBehaviour mb, string method) { s_invokes.RemoveAll(i => i.owner == (object)mb && (method == null || i.method == method)); }
-		internal static bool IsInvoking(MonoBehaviour mb, string method) { return s_invokes.Any(i => i.owner == (object)mb && (method == null || i.method == method)); }
-		static void RunInvokes()
-		{
-			foreach (Invocation i in s_invokes.ToArray())
-			{
-				if (i.owner.m_destroyed) { s_invokes.Remove(i); continue; }
-				if (Time.time < i.at || !s_invokes.Contains(i)) continue;
-				if (i.repeat > 0f) i.at += i.repeat; else s_invokes.Remove(i);
-				Call(i.owner, i.method);
-			}
 		}
 
 		// --- destruction ---
@@ -219,7 +199,7 @@ namespace UnityEngine
 			}
 			else if (obj is Component c && !(c is Transform))
 			{
-				if (c is MonoBehaviour mb) { mb.StopAllCoroutines(); CancelInvoke(mb, null); }
+				if (c is MonoBehaviour mb) mb.StopAllCoroutines();
 				if (c is Behaviour b && b.m_enabled && c.gameObject.activeInHierarchy && s_awake.Contains(c)) Call(c, "OnDisable");
 				if (s_awake.Contains(c)) Call(c, "OnDestroy");
 				c.gameObject.m_components.Remove(c);
@@ -232,7 +212,7 @@ namespace UnityEngine
 			foreach (Transform ch in go.transform.m_children.ToArray()) DestroyTree(ch.gameObject);
 			foreach (Component c in go.m_components.ToArray())
 			{
-				if (c is MonoBehaviour mb) { mb.StopAllCoroutines(); CancelInvoke(mb, null); }
+				if (c is MonoBehaviour mb) mb.StopAllCoroutines();
 				if (s_awake.Contains(c)) Call(c, "OnDestroy");
 				Forget(c);
 			}
@@ -362,7 +342,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in LiveBehaviours())
 				if (!mb.m_destroyed && mb.isActiveAndEnabled && s_started.Contains(mb)) Call(mb, name);
 		}
-		/// <summary>Runs one frame: Start, FixedUpdate steps, Update, Invoke, coroutines, LateUpdate, end-of-frame coroutines, Destroy, scene load.</summary>
+		/// <summary>Runs one frame: Start, FixedUpdate steps, Update, coroutines, LateUpdate, end-of-frame coroutines, Destroy, scene load.</summary>
 		public static void Frame()
 		{
 			Time.Advance();
@@ -370,11 +350,10 @@ namespace UnityEngine
 			{
 				if (mb.m_destroyed || !mb.isActiveAndEnabled || !s_awake.Contains(mb) || s_started.Contains(mb)) continue;
 				s_started.Add(mb);
-				if (CallWithArg(mb, "Start", null, false) is IEnumerator e) StartCoroutine(mb, e, null);
+				if (CallWithArg(mb, "Start", null, false) is IEnumerator e) StartCoroutine(mb, e);
 			}
 			while (Time.NextFixedStep()) CallEach("FixedUpdate");
 			CallEach("Update");
-			RunInvokes();
 			RunCoroutines(false);
 			CallEach("LateUpdate");
 			RunCoroutines(true);

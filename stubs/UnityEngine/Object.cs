@@ -33,7 +33,6 @@ namespace UnityEngine
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
 			if (go != null) go.transform.root.gameObject.m_persistent = true;
 		}
-		public static Object Instantiate(Object original) { return Engine.Instantiate(original); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original); }
 		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object
@@ -50,7 +49,7 @@ namespace UnityEngine
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
+	public enum Space { Self }
 
 	public class Component : Object
 	{
@@ -64,8 +63,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.BroadcastMessage(methodName, value, options); }
 		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.SendMessageUpwards(methodName, value, options); }
 	}
 
@@ -88,20 +85,12 @@ namespace UnityEngine
 
 	public class YieldInstruction { }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal float m_seconds;
-		public WaitForSeconds(float seconds) { m_seconds = seconds; }
-	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_owner;
 		internal Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
-		internal IEnumerator m_routine;
-		internal string m_methodName;
 		internal object m_wait;
-		internal float m_resumeAt;
 		internal int m_waitFrame;
 		internal bool m_done;
 	}
@@ -110,17 +99,8 @@ namespace UnityEngine
 	{
 		internal List<Coroutine> m_coroutines = new List<Coroutine>();
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName, object value = null) { return Engine.StartCoroutine(this, Engine.CallWithArg(this, methodName, value, true) as IEnumerator, methodName); }
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in m_coroutines.ToArray()) if (c.m_routine == routine) StopCoroutine(c); }
-		public void StopCoroutine(string methodName) { foreach (Coroutine c in m_coroutines.ToArray()) if (c.m_methodName == methodName) StopCoroutine(c); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) { routine.m_done = true; m_coroutines.Remove(routine); } }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public void StopAllCoroutines() { foreach (Coroutine c in m_coroutines) c.m_done = true; m_coroutines.Clear(); }
-
-		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke(string methodName = null) { Engine.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName = null) { return Engine.IsInvoking(this, methodName); }
 	}
 
 	public sealed class GameObject : Object
@@ -159,8 +139,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		// The old engine's name for activeInHierarchy, still read by the tools.
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		public void SetActive(bool value)
 		{
@@ -204,12 +182,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			if (!Engine.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
-		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool any = false;
-			foreach (Transform t in m_transform.GetComponentsInChildren<Transform>()) any |= Engine.Send(t.gameObject, methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver! (" + name + ")");
 		}
 		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{

@@ -7,14 +7,12 @@ namespace UnityEngine
 	{
 		internal Camera m_camera;
 		public Vector3 origin { get; set; }
-		public Vector3 direction { get; set; }
-		internal Ray(Vector3 origin, Vector3 direction, Camera camera) { m_camera = camera; this.origin = origin; this.direction = direction.normalized; }
+		internal Ray(Vector3 origin, Camera camera) { m_camera = camera; this.origin = origin; }
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 		public float distance { get; internal set; }
 	}
 

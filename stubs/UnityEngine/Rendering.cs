@@ -42,7 +42,7 @@ namespace UnityEngine
 		{
 			Vector3 vp = ScreenToViewportPoint(position);
 			Vector3 near = ViewportToWorldPoint(new Vector3(vp.x, vp.y, NearClipPlane));
-			return new Ray(near, orthographic ? transform.rotation * Vector3.forward : near - transform.position, this);
+			return new Ray(near, this);
 		}
 	}
 
@@ -138,7 +138,7 @@ namespace UnityEngine
 		internal RenderTexture() { }
 	}
 
-	public enum WrapMode { Default = 0, Once = 1 }
+	public enum WrapMode { Once = 1 }
 
 	public class AnimationState
 	{

@@ -14,7 +14,6 @@ namespace UnityEngine
 	{
 		readonly byte[] m_bytes;
 		internal TextAsset(string name, byte[] bytes) { this.name = name; m_bytes = bytes; }
-		public byte[] bytes { get { return m_bytes; } }
 		public string text
 		{
 			get

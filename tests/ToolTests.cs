@@ -140,10 +140,11 @@ public class ToolTests
 	{
 		using (var tool = new HostSession())
 		{
-			tool.Run("UTScene", "send UTScene AddButton", "type UTScene/m_addPanel/m_unitIndexNameInput Paladin", "send UTScene/m_addPanel OKButton",
-				"send UTScene/m_unitInfo/m_unitTypeList set_value Defender", "tap UTScene/m_skillInfo/0",
-				"tap UTScene/m_skillInfo/m_selectPanel/m_buttolList/Guard", "send UTScene/m_skillInfo/m_skillSlotList set_value 2",
+			string output = tool.Run("UTScene", "send UTScene AddButton", "type UTScene/m_addPanel/m_unitIndexNameInput Paladin", "send UTScene/m_addPanel OKButton",
+				"send UTScene/m_unitInfo/m_unitTypeList set_value Defender", "tap UTScene/m_skillInfo/Slot0/0",
+				"tap UTScene/m_skillInfo/m_selectPanel/m_buttolList/Guard", "show UTScene/m_skillInfo/Slot0", "send UTScene/m_skillInfo/m_skillSlotList set_value 2",
 				"send UTScene/m_skillInfo AllGradeSameButton", "send UTScene SaveButton");
+			Assert.Matches("m_skillExplainList0\\s+m_text  \"[^\"]*20[^\"]*\"", output);
 			string unit = Row(Data(tool, "UnitScriptList.xml"), "Paladin");
 			Assert.Matches("Index=\"\\d+\" IndexName=\"Paladin\" StartGrade=\"1\" MaxGrade=\"1\" PotentialGrade=\"1\" Type=\"Defender\"", unit);
 			for (int grade = 1; grade <= 6; grade++)

@@ -134,6 +134,10 @@ namespace UnityEngine
 		static readonly string[][] s_children = { new[] { "PlayerMainPanel", "m_jobList", "PlayerJobList", "5" }, new[] { "SpriteToolScene", "m_modelPos", "Knight", "1" },
 			new[] { "DetailSkillInfo", "m_tileRadiusGrid", "Cell", "49" } };
 
+		// Paired arrays the editor laid out slot by slot: slot i holds the first array's item i first and the second's third
+		// (the unit tool finds a skill button's explanation as its slot's third child).
+		static readonly string[][] s_slots = { new[] { "UTGradeInfo", "m_skillButtonList", "m_skillExplainList" } };
+
 		// Particle effects that end themselves when played (DeadState and a skill direction's effect step wait for the clone to go);
 		// the prefabs that the code destroys itself (BorderAlert, CastingCircle, buff effects) stay. Their clones live a second.
 		internal static readonly HashSet<string> s_effects = new HashSet<string> { "DeadEffect", "PlayerGen", "EnemyGen", "RegistEffect" };
@@ -242,6 +246,20 @@ namespace UnityEngine
 						f.SetValue(c, blank);
 					}
 				}
+				foreach (string[] s in s_slots)
+					if (s[0] == c.GetType().Name)
+					{
+						var first = (Array)c.GetType().GetField(s[1]).GetValue(c);
+						var third = (Array)c.GetType().GetField(s[2]).GetValue(c);
+						for (int i = 0; i < first.Length; i++)
+						{
+							var slot = new GameObject("Slot" + i) { m_built = true };
+							slot.transform.SetParent(node.transform, false);
+							((Component)first.GetValue(i)).transform.SetParent(slot.transform, false);
+							new GameObject("Back") { m_built = true }.transform.SetParent(slot.transform, false);
+							((Component)third.GetValue(i)).transform.SetParent(slot.transform, false);
+						}
+					}
 			}
 		}
 

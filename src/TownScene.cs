@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The town scene. It syncs the save data when the game comes here first, before the town's parts
-/// (quests, achievements, stages) wake, starts the town music, and holds the town's panels.
+/// (quests, achievements, stages) wake, starts the town music, and holds the town's panels. Back
+/// from a battle, it lets a Masu dungeon open.
 /// </summary>
 public class TownScene : FFMonoBehaviour
 {
@@ -63,9 +64,13 @@ public class TownScene : FFMonoBehaviour
 		{
 			UserInfo.Instance.FirstSettingAfterPlay();
 		}
+		else
+		{
+			// Back from a battle, whose difficulty holds until the stages wake: a Masu dungeon may open.
+			UserInfo.Instance.dungeonData.OpenMasuDungeon(true);
+		}
 
 		SoundManager.Instance.PlayTownBgmRandom();
-		m_talkDialog.SetActive(true);
 	}
 
 	public override void OnDestroy()

@@ -11,9 +11,9 @@ using Xunit;
 /// </summary>
 public class ActivityTests
 {
-	static string Backup(string mate = "", string items = "", string more = "")
+	static string Backup(string mate = "", string items = "", string more = "", string player = "")
 	{
-		return "<ROOT><Timer /><Team SelectPlayer=\"1\"><Player UnitIndex=\"1\" Level=\"3\" Grade=\"1\" MaxGrade=\"3\" />"
+		return "<ROOT><Timer /><Team SelectPlayer=\"1\"><Player UnitIndex=\"1\" Level=\"3\" Grade=\"1\" MaxGrade=\"3\" " + player + " />"
 			+ "<Mate UnitIndex=\"11\" Level=\"20\" Grade=\"2\" MaxGrade=\"3\" " + mate + " /></Team>"
 			+ "<Inven Num=\"50\"><Item Index=\"1\" Num=\"100000\" /><Item Index=\"2\" Num=\"50000\" />" + items + "</Inven>"
 			+ "<Quest><Remove Index=\"1\" /><Remove Index=\"2\" /><Remove Index=\"3\" /><Remove Index=\"10\" /></Quest>" + more + "</ROOT>";
@@ -175,6 +175,33 @@ public class ActivityTests
 		Assert.Equal("False", Saved(saved, "Dungeon/Myst/@EnableReset"));
 		Assert.Equal("2", Saved(saved, "Dungeon/Myst/@CurrNum"));
 		Assert.Equal(new[] { "31" }, saved.SelectNodes("ROOT/Dungeon/Event/@Index").Cast<XmlNode>().Select(n => n.Value));
+	}
+
+	[Fact]
+	public void A5_AHellBattleAtLevel41OpensOneMasuDungeonAndEnteringItRemovesIt()
+	{
+		// Stage1 cleared, so its difficulty can be chosen; each Hell start and exit returns to the town, whose roll opens a Masu
+		// dungeon about one time in four (28 tries, as the 61 action points allow, and 5 left for the Masu Lair).
+		string cleared = string.Concat(new[] { "Normal", "Hard", "Hell", "Impossible", "OhMyGod" }.Select(d =>
+			"<Difficult Index=\"" + d + "\" MaxScore=\"100\" RecieveClearReward=\"True\" ClearNum=\"1\" />"));
+		string[] hellBattle = { "send TownScene/m_stageManager SettingStage", "send TownScene/m_stageManager/m_stageGrid/Stage StageEnter",
+			"send TownScene/m_stageDifficultPanel DifficultHell", "send TownScene/m_stageInfoPanel StageStart", "wait 1", "send BattleScene BattleExit", "wait 1" };
+		string events = "TownScene/m_emergencyNoticePanel/m_eventDungeonPanel";
+		string output = Play(Backup(player: "CurrStamina=\"1000\" MaxStamina=\"1000\"",
+				more: "<Player MaxPlayerLevel=\"41\" /><Stage><Complete Index=\"11\" EnableRandom=\"False\">" + cleared + "</Complete></Stage>"),
+			out XmlDocument saved, null, Enumerable.Repeat(hellBattle, 28).SelectMany(l => l).Concat(new[] {
+				"send TownScene/m_emergencyNoticePanel OpenPanel", "wait 2", "show " + events,
+				"send " + events + "/m_listGrid/EventDungeonInfoList DifficultNormal", "send TownScene/m_stageInfoPanel StageStart", "wait 3",
+				"tap BattleScene/m_endConditionPanel", "wait 1", "tap BattleScene/Tile1_2", "send BattleScene/m_dispositionPanel CompleteDisposition", "wait 1",
+				"send BattleScene/m_confirmBattleEndPanel OpenPanel", "send BattleScene/m_confirmBattleEndPanel BattleEndOK", "wait 3",
+				"tap BattleScene/m_resultPanel", "wait 3", "send TownScene/m_emergencyNoticePanel OpenPanel", "wait 2", "show " + events }).ToArray());
+
+		string[] lists = output.Split("> show " + events);
+		Assert.Contains("\"Masu Lair\"", lists[1]);
+		Assert.Contains("[Scene] BattleScene", lists[1]);
+		Assert.DoesNotContain("Masu Lair", lists[2]);
+		Assert.Equal("1", Saved(saved, "Achive/@MeetMasu"));
+		Assert.Empty(saved.SelectNodes("ROOT/Dungeon/Event"));
 	}
 
 	[Fact]

@@ -158,7 +158,7 @@ public class BattleTests
 
 /// <summary>
 /// The rules the battle jobs rest on, in BattleAiTests' battle run in this process: path finding,
-/// the turn order, damage, end conditions and the cost of entering a stage.
+/// the turn order, damage, end conditions, the cost of entering a stage and the Masu dungeon's opening after a battle.
 /// </summary>
 [Collection("BattleInProcess")]
 public class BattleRuleTests : IClassFixture<BattleAiTests.Battle>
@@ -327,5 +327,24 @@ public class BattleRuleTests : IClassFixture<BattleAiTests.Battle>
 		Assert.Equal(8, StageInfoPanel.GetMaxEntry(stage));
 		perfect.OccurEventActionMessage(ActionEventMessage.CompleteStage, stage._stageIndex);
 		Assert.True(perfect.IsSatisfyCondition());
+	}
+
+	[Fact]
+	public void AMasuDungeonOpensAfterBattlesOfHellOrHarderAtMaxLevel41Only()
+	{
+		DungeonData dungeon = UserInfo.Instance.dungeonData;
+		PlayerData player = UserInfo.Instance.playerData;
+		int maxLevel = player.maxPlayerLevel;
+		// About ten of forty rolls pass the chance, and one that passes reaches for the town's notice, which is not here.
+		foreach (var (difficult, level) in new[] { (StageDifficult.Hard, 41), (StageDifficult.Hell, 40) })
+		{
+			ChanceManager.Instance.SetDungeonDifficult(difficult);
+			player.maxPlayerLevel = level;
+			for (int i = 0; i < 40; i++)
+				dungeon.OpenMasuDungeon(true);
+			Assert.False(dungeon.IsOpenMasuDungeon());
+		}
+		player.maxPlayerLevel = maxLevel;
+		ChanceManager.Instance.SetDungeonDifficult(StageDifficult.Normal);
 	}
 }

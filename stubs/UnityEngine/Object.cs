@@ -142,6 +142,7 @@ namespace UnityEngine
 
 		public void SetActive(bool value)
 		{
+			if (value && SceneBuilder.s_hiding.Remove(this)) Engine.Activate(this);
 			if (m_activeSelf == value) return;
 			if (!value) Engine.Deactivate(this);
 			m_activeSelf = value;

@@ -103,6 +103,9 @@ namespace UnityEngine
 		static Dictionary<string, Type> s_componentTypes;
 		static string s_pending;
 		static readonly List<GameObject> s_panels = new List<GameObject>();
+		// Panels that wake with the scene and are hidden after it, unless the scene's code shows one while it wakes (an
+		// editor object that is inactive and shown by code).
+		internal static readonly HashSet<GameObject> s_hiding = new HashSet<GameObject>();
 		static HashSet<Type> s_standIns;
 		static readonly Dictionary<FieldInfo, bool> s_assignedByCode = new Dictionary<FieldInfo, bool>();
 
@@ -210,8 +213,9 @@ namespace UnityEngine
 			s_panels.Clear();
 			if (!asset)
 			{
+				s_hiding.UnionWith(panels);
 				Engine.Activate(go);
-				foreach (GameObject panel in panels) panel.SetActive(false);
+				foreach (GameObject panel in panels) if (s_hiding.Remove(panel)) panel.SetActive(false);
 			}
 			return go;
 		}
@@ -338,9 +342,10 @@ namespace UnityEngine
 			GameObject[] panels = s_panels.ToArray();
 			s_panels.Clear();
 			if (!go.activeInHierarchy) return part;
+			s_hiding.UnionWith(panels);
 			Engine.Wake(part);
 			foreach (Transform child in go.transform.m_children.Skip(built).ToArray()) Engine.Activate(child.gameObject);
-			foreach (GameObject panel in panels) panel.SetActive(false);
+			foreach (GameObject panel in panels) if (s_hiding.Remove(panel)) panel.SetActive(false);
 			return part;
 		}
 

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The town scene. It syncs the save data when the game comes here first, before the town's parts
-/// (quests, achievements, stages) wake, starts the town music, and holds the town's panels. Back
-/// from a battle, it lets a Masu dungeon open.
+/// (quests, achievements, stages) wake, and then asks about quests saved as done twice; back from a
+/// battle, it lets a Masu dungeon open. It starts the town music and holds the town's panels.
 /// </summary>
 public class TownScene : FFMonoBehaviour
 {
@@ -51,6 +51,7 @@ public class TownScene : FFMonoBehaviour
 	public AssetsDetailPanel			m_assetsDetailPanel;
 	public OptionPanel					m_optionPanel;
 	public TalkDialog					m_talkDialog;
+	public DuplicateQuestPanel			m_duplicateQuestPanel;
 
 	public override void Awake()
 	{
@@ -63,6 +64,11 @@ public class TownScene : FFMonoBehaviour
 		if (UserInfo.Instance.IsSyncSaveData() == false)
 		{
 			UserInfo.Instance.FirstSettingAfterPlay();
+			// Quests the save lists as done more than once are settled first.
+			if (UserInfo.Instance.questData.m_duplicateQuestReward.Count > 0)
+			{
+				m_duplicateQuestPanel.OpenPanel();
+			}
 		}
 		else
 		{

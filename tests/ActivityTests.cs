@@ -92,6 +92,25 @@ public class ActivityTests
 	}
 
 	[Fact]
+	public void AQuestSavedAsDoneTwiceIsAskedAboutOnceAndYesTakesItsRewardBackForCrystals()
+	{
+		string twice = Backup().Replace("<Remove Index=\"1\" />", "<Remove Index=\"1\" /><Remove Index=\"1\" />");
+		string output = Play(twice, out XmlDocument saved, null, "show TownScene/m_duplicateQuestPanel", "send TownScene/m_duplicateQuestPanel Yes", "wait 1");
+
+		// Tutorial1's 500 gold back, 300 crystals given, the quest listed once.
+		Assert.DoesNotContain("[host] TownScene/m_duplicateQuestPanel is inactive", output);
+		Assert.Equal("99500", Saved(saved, "Inven/Item[@Index='1']/@Num"));
+		Assert.Equal("300", Saved(saved, "Inven/Item[@Index='3']/@Num"));
+		Assert.Equal(new[] { "1", "2", "3", "10" }, saved.SelectNodes("ROOT/Quest/Remove/@Index").Cast<XmlNode>().Select(n => n.Value));
+
+		output = Play(twice, out saved, null, "send TownScene/m_duplicateQuestPanel No", "wait 1", "show TownScene/m_duplicateQuestPanel");
+		Assert.Contains("[host] TownScene/m_duplicateQuestPanel is inactive", output);
+		Assert.Equal("100000", Saved(saved, "Inven/Item[@Index='1']/@Num"));
+		Assert.Equal("0", Saved(saved, "Inven/Item[@Index='3']/@Num") ?? "0");
+		Assert.Equal(new[] { "1", "2", "3", "10" }, saved.SelectNodes("ROOT/Quest/Remove/@Index").Cast<XmlNode>().Select(n => n.Value));
+	}
+
+	[Fact]
 	public void A3_RunesAreMadeOneAndTenSoldComposedEvolvedAndStrengthened()
 	{
 		// Level 10 runes stay out of the strengthening list: High Move, then the Normal ones by name (Block, Critical, Evade, Move x3).

@@ -197,6 +197,28 @@ public class ActivityTests
 	}
 
 	[Fact]
+	public void A5_EndlessTrainingMystSuppressionAndAnEventDungeonAreWonByAutoBattleAndCounted()
+	{
+		int now = (int)(DateTime.Now - new DateTime(2015, 1, 1)).TotalSeconds;
+		string dungeon = "<Dungeon><Myst Myst0=\"21\" Myst1=\"0\" Myst2=\"0\" CurrNum=\"1\" MaxNum=\"3\" Time=\"" + now + "\" Endless=\"0\" EnableReset=\"True\" />"
+			+ "<Event Index=\"31\" Start=\"" + now + "\" Duration=\"86400\" /></Dungeon>";
+		string[] auto = { "send TownScene/m_stageInfoPanel AutoBattleEnter", "send TownScene/m_stageInfoPanel/m_autoBattlePanel AutoBattleOK", "wait 60" };
+		string output = Play(Backup(more: dungeon, player: "CurrStamina=\"100\" MaxStamina=\"100\"").Replace("UnitIndex=\"1\" Level=\"3\"", "UnitIndex=\"1\" Level=\"41\""), out XmlDocument saved, null, new[] {
+				"send TownScene/m_trainingPanel OpenPanel", "wait 1", "send TownScene/m_trainingPanel/m_endlessTrainingPanel/m_endlessInfo2 TrainingEndlessSelect" }
+			.Concat(auto).Concat(new[] { "send TownScene/m_emergencyNoticePanel OpenPanel", "wait 2",
+				"send TownScene/m_emergencyNoticePanel/m_suppressonPanel/m_listGrid/SuppressionMystInfoList DifficultNormal" })
+			.Concat(auto).Concat(new[] { "send TownScene/m_emergencyNoticePanel OpenPanel", "wait 2",
+				"send TownScene/m_emergencyNoticePanel/m_eventDungeonPanel/m_listGrid/EventDungeonInfoList DifficultNormal" })
+			.Concat(auto).ToArray());
+
+		Assert.Equal(3, output.Split("[Scene] BattleScene").Length - 1);
+		Assert.Equal("1", Saved(saved, "Dungeon/Myst/@Endless"));
+		Assert.Equal("0", Saved(saved, "Dungeon/Myst/@CurrNum"));
+		Assert.Equal("0", Saved(saved, "Dungeon/Myst/@Myst0"));
+		Assert.Equal(new[] { "1", "1", "1" }, new[] { "NumEndlessTraining", "NumCleanupMyst", "NumUseEventDungeon" }.Select(a => Saved(saved, "Player/@" + a)));
+	}
+
+	[Fact]
 	public void A5_AHellBattleAtLevel41OpensOneMasuDungeonAndEnteringItRemovesIt()
 	{
 		// Stage1 cleared, so its difficulty can be chosen; each Hell start and exit returns to the town, whose roll opens a Masu

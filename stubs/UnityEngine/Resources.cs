@@ -211,13 +211,16 @@ namespace UnityEngine
 			if (deferWas) return go;
 			GameObject[] panels = s_panels.ToArray();
 			s_panels.Clear();
-			if (!asset)
-			{
-				s_hiding.UnionWith(panels);
-				Engine.Activate(go);
-				foreach (GameObject panel in panels) if (s_hiding.Remove(panel)) panel.SetActive(false);
-			}
+			if (!asset) WakeThenHide(panels, () => Engine.Activate(go));
 			return go;
+		}
+
+		// Wakes the new objects, then hides the panels among them that the scene's code did not show as they woke.
+		static void WakeThenHide(GameObject[] panels, Action wake)
+		{
+			s_hiding.UnionWith(panels);
+			wake();
+			foreach (GameObject panel in panels) if (s_hiding.Remove(panel)) panel.SetActive(false);
 		}
 
 		static bool IsReference(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
@@ -342,10 +345,11 @@ namespace UnityEngine
 			GameObject[] panels = s_panels.ToArray();
 			s_panels.Clear();
 			if (!go.activeInHierarchy) return part;
-			s_hiding.UnionWith(panels);
-			Engine.Wake(part);
-			foreach (Transform child in go.transform.m_children.Skip(built).ToArray()) Engine.Activate(child.gameObject);
-			foreach (GameObject panel in panels) if (s_hiding.Remove(panel)) panel.SetActive(false);
+			WakeThenHide(panels, () =>
+			{
+				Engine.Wake(part);
+				foreach (Transform child in go.transform.m_children.Skip(built).ToArray()) Engine.Activate(child.gameObject);
+			});
 			return part;
 		}
 

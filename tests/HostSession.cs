@@ -12,6 +12,18 @@ public sealed class HostSession : IDisposable
 {
 	public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
+	/// <summary>
+	/// A fresh game's action points come back from its install day's midnight (ActionPointTimer.SyncTimer), so just after
+	/// midnight it starts with almost none. The tests, and the hosts they start, run in a zone where it is about noon.
+	/// </summary>
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void AtNoon()
+	{
+		int hours = 12 - DateTime.UtcNow.Hour;
+		Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (hours > 0 ? "-" : "+") + Math.Abs(hours));
+		TimeZoneInfo.ClearCachedData();
+	}
+
 	public HostSession()
 	{
 		string repo = AppContext.BaseDirectory;

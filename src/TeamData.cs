@@ -347,10 +347,10 @@ public class TeamData
             return null;
 
         bool isFix = false;
-        // Only the fixed slots, Start through Select3, follow the grade table. A missing skill is
-        // added at level 1, a slot the table leaves empty (index 0) is cleared, and a different
+        // Only the fixed slots, Start through BelongLast, follow the grade table (the Select slots hold
+        // learned skills). A missing skill is added at level 1, a slot the table leaves empty (index 0) is cleared, and a different
         // index is replaced while keeping the current level.
-        for (SkillSlotIndex i = SkillSlotIndex.Start; i <= SkillSlotIndex.Select3; i++)
+        for (SkillSlotIndex i = SkillSlotIndex.Start; i <= SkillSlotIndex.BelongLast; i++)
         {
             SkillSaveData skillData = data.skillListInfo[(int)i];
             int skillIndex = script._gradeScript[data._grade - 1]._skillIndex[(int)i];

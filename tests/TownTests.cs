@@ -135,12 +135,32 @@ public class TownTests
 		// Grade 2 gives Knight two slots for learned skills, both free; the common Guard book is offered to a defender.
 		Assert.Equal(2, Regex.Matches(Shown(o, Skill + "/m_selectSkillListGrid"), "m_text  \"\"").Count);
 		Assert.Matches("LearnSkillList\\s+m_skillNameLabel\\s+m_text  \"Guard\"\\s+m_numLabel\\s+m_text  \"x2\"", o);
+		Assert.DoesNotContain("m_alreadyLearnSprite", Shown(o, "TownScene/m_skillLearnPanel"));
 		// At max grade 3 level n costs 2500 * 2^n gold and 3n stones: 5,000 and 3 for level 1, then 10,000 and 6 for level 2.
 		Assert.Matches("m_goldIcon\\s+m_iconSprite\\s+m_numLabel\\s+m_text  \"5,000\"\\s+m_skillStoneIcon\\s+m_iconSprite\\s+m_numLabel\\s+m_text  \"3\"", Shown(o, "TownScene/m_skillStrengthenConfirmPanel"));
 		Assert.Contains("\"10,000\"", Shown(o, Skill + "/m_goldIcon"));
 		Assert.Equal(new[] { 5000, 7, 1 }, new[] { 1, 5, 80 }.Select(i => Item(saved, i)));
 		Assert.Null(saved.SelectSingleNode("ROOT/Team/Mate/Skill[@Index='20']"));
 		Assert.Equal(new[] { "1", "1", "1" }, new[] { "NumLearnSkill", "NumStrengthenSkill", "NumRemoveSkill" }.Select(a => saved.SelectSingleNode("ROOT/Player/@" + a).Value));
+	}
+
+	[Fact]
+	public void T3_ALearnedAndStrengthenedSkillStaysInItsSlotAfterARestart()
+	{
+		const string Skill = "TownScene/m_skillPanel";
+		using (HostSession session = new HostSession())
+		{
+			Directory.CreateDirectory(Path.Combine(session.Folder, "Saves", "Snapshots"));
+			File.WriteAllText(Path.Combine(session.Folder, "Saves", "Snapshots", "FirstTactics"), Backup(Knight, new[] { 1, 10000, 5, 10, 80, 2 }));
+			session.Run(null, "wait 7", "send LoginScene/m_settingLanguagePanel SelectEnglish", "wait 2", "send LoginScene/m_andMenuPanel LoadData", "wait 5",
+				"send " + Team + " OpenPanel", "send " + Team + "/m_teamListPanel TeamSelect 11", "send " + Team + " SkillEnter", "send " + Skill + " SkillSelect",
+				"send " + Skill + "/m_selectSkillListGrid/SkillList SkillListButton", "send TownScene/m_skillLearnPanel/m_buySkillLIstGrid/LearnSkillList SkillLearn",
+				"send TownScene/m_learnSkillConfirmPanel YesButton", "send " + Skill + " SkillDoStrengthen", "send TownScene/m_skillStrengthenConfirmPanel YesButton");
+			session.Run(null, "wait 7", "send LoginScene/m_andMenuPanel StartGame", "wait 5", "key Escape", "wait 1", "send UIRoot/Camera/Center/GameEndPanel BackupData", "wait 1");
+			XmlDocument saved = new XmlDocument();
+			saved.LoadXml(session.ReadFile("Saves/Snapshots/FirstTactics"));
+			Assert.Equal("2", saved.SelectSingleNode("ROOT/Team/Mate/Skill[@Index='20' and @SlotIndex='Select1']/@Level")?.Value);
+		}
 	}
 
 	[Fact]

@@ -145,6 +145,9 @@ namespace UnityEngine
 		// the prefabs that the code destroys itself (BorderAlert, CastingCircle, buff effects) stay. Their clones live a second.
 		internal static readonly HashSet<string> s_effects = new HashSet<string> { "DeadEffect", "PlayerGen", "EnemyGen", "RegistEffect" };
 
+		// Parts the editor left hidden, that the code shows when due: owner class, field (a learn-list row's "already learned" mark).
+		static readonly string[][] s_hidden = { new[] { "SkillLearnList", "m_alreadyLearnSprite" } };
+
 		static Type ComponentType(string name)
 		{
 			if (s_componentTypes == null)
@@ -385,6 +388,7 @@ namespace UnityEngine
 			bool panel = type.Name.EndsWith("Panel") && type.GetMethod("SetActive", BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly) != null;
 			for (Type t = type; t != null && !panel; t = t.BaseType) panel = t.Name == "GuiPanel";
 			if (panel) { if (child.m_asset) child.m_activeSelf = false; else s_panels.Add(child); }
+			if (s_hidden.Any(h => h[0] == owner.GetType().Name && h[1] == field.Name)) child.m_activeSelf = false;
 			if (comp is Camera && name.IndexOf("main", StringComparison.OrdinalIgnoreCase) >= 0 && !Engine.AllObjects().Any(g => g.tag == "MainCamera")) child.tag = "MainCamera";
 			Fill(child, depth + 1);
 			foreach (string[] e in s_children)

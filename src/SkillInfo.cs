@@ -144,20 +144,26 @@ public class SkillInfo
 			}
 		}
 		
+		// Each list is handed on and emptied before AddBuff: a buff that sends a unit message as it
+		// starts (Stun, ChangeMP) comes back here.
+		List<BuffData> ownerBuffList = new List<BuffData>(m_ownerBuffList);
+		List<BuffData> targetBuffList = new List<BuffData>(m_targetBuffList);
+		//버퍼 초기화
+		m_ownerBuffList.Clear();
+		m_targetBuffList.Clear();
+
 		//자신에게 버프
-		if (m_ownerBuffList.Count != 0)
+		if (ownerBuffList.Count != 0)
 		{
 			//저항 가능한 버프이고 || 기예 버프이고 || 저항 속성이 아닐때 적용
 			if (m_skillScript._noRegist || m_skillScript._goodBuff || !m_owner.unitStatus.IsEnableRegistEffect())
 			{
-				m_owner.unitStatus.AddBuff(m_owner, m_ownerBuffList, m_skillScript._skillIndex);
+				m_owner.unitStatus.AddBuff(m_owner, ownerBuffList, m_skillScript._skillIndex);
 			}
 		}
-		//버퍼 초기화
-		m_ownerBuffList.Clear();
 
 		//타겟에게 버프
-		if (m_targetBuffList.Count != 0)
+		if (targetBuffList.Count != 0)
 		{
 			List<Unit> targetList = SkillManager.Instance.GetTargetList();
 			for (int i = 0; i < targetList.Count; ++i)
@@ -169,11 +175,10 @@ public class SkillInfo
 				//저항 가능한 버프이고 || 기예 버프이고 || 저항 속성이 아닐때 적용
 				if (m_skillScript._noRegist || m_skillScript._goodBuff || !targetList[i].unitStatus.IsEnableRegistEffect())
 				{
-					targetList[i].unitStatus.AddBuff(m_owner, m_targetBuffList, m_skillScript._skillIndex);
+					targetList[i].unitStatus.AddBuff(m_owner, targetBuffList, m_skillScript._skillIndex);
 				}
 			}
 		}
-		m_targetBuffList.Clear();
 
 		//타일에게 버프
 		if (m_tileBuffList.Count != 0)

@@ -370,6 +370,50 @@ public class BattleAiTests : IClassFixture<BattleAiTests.Battle>
 	}
 
 	[Fact]
+	public void ABuffThatSendsAMessageAsItStartsIsAddedOnceByTheSkillThatCastsIt()
+	{
+		// The beast's Guard (Select2, which DrakeAI casts on itself with nobody in reach) made a stun, then a mana drain.
+		BuffData guard = Beast.unitStatus.GetSkillInfoBySlotIndex(SkillSlotIndex.Select2).GetSkillLevelData()._buffList[0];
+		var kept = (guard._buffType, guard._targetStatIndex, guard._targetValue);
+		try
+		{
+			guard._targetStatIndex = StatusIndex.MaxManaPoint;
+			guard._targetValue = -25;
+			foreach (BuffType type in new[] { BuffType.DontActionBuff, BuffType.InstanceMpTargetStatBuff })
+			{
+				Layout(false, AiType.DrakeAI);
+				guard._buffType = type;
+				float mana = Beast.unitStatus._currMp;
+				m_battle.Think(Beast);
+				BattleScene.Instance.pauseGame = false;
+				for (int i = 0; i < 300 && !Beast.IsCurrState(UnitState.ACTION_END); i++)
+					Engine.Frame();
+				BattleScene.Instance.pauseGame = true;
+				if (type == BuffType.InstanceMpTargetStatBuff)
+				{
+					// Guard's own 10, then a quarter of the maximum, once.
+					Assert.Equal(mana - 10 - Beast.unitStatus.GetStatusValue(StatusIndex.MaxManaPoint) / 4, Beast.unitStatus._currMp);
+					continue;
+				}
+				Assert.True(Beast.unitStatus.GetBuffList().Count == 1 && !Beast.unitStatus.IsEnableAction());
+				for (int turn = 0; turn < 2; turn++)
+				{
+					Beast.unitStatus.EndTurn();
+					Beast.unitStatus.UpdateFrame();
+				}
+				Assert.True(Beast.unitStatus.IsEnableAction());
+			}
+		}
+		finally
+		{
+			(guard._buffType, guard._targetStatIndex, guard._targetValue) = kept;
+			// Guard's three-turn cooldown runs out, for the cases after this one.
+			for (int turn = 0; turn < 3; turn++)
+				Beast.unitStatus.EndTurn();
+		}
+	}
+
+	[Fact]
 	public void MessageAndTurnBuffsChangeHpManaEssenceAndAddBuffs()
 	{
 		UnitStatus st = Def.unitStatus;

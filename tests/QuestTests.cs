@@ -30,7 +30,7 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void FirstTutorialTalksRefusesOtherButtonsAdvancesOnItsButtonAndTheNextStarts()
+	public void TutorialsTalkHighlightRefuseOtherButtonsAndAdvanceOnTheirOwnClick()
 	{
 		using (HostSession game = new HostSession())
 		{
@@ -54,10 +54,29 @@ public class QuestTests
 			Assert.True(Shows(town, "m_goldLabel", "500"));
 			Assert.Contains("\"Let us look at your team.\"", town);
 
-			string restart = game.Run(null, "send LoginScene EndFadeIn", "wait 4", "send LoginScene/m_andMenuPanel StartGame", "wait 5", "show TownScene");
+			const string Grid = "show TownScene/m_teamManager/m_teamListPanel/m_teamListGrid", Options = "show TownScene/m_optionPanel";
+			string restart = game.Run(null, "send LoginScene EndFadeIn", "wait 4", "send LoginScene/m_andMenuPanel StartGame", "wait 5", "show TownScene",
+				// Tutorial2 waits for the practice Naby's entry in the team list, Tutorial3 for the potion its reward put in the bag
+				"send TownScene/m_teamManager OpenPanel", "send TownScene/m_optionPanel OpenPanel", "wait 1", "tap TownScene/m_talkDialog", "wait 0.5",
+				Grid, "show UIRoot", Options, "click m_soundButton", Options, "tap TownScene/m_teamManager/m_teamListPanel/m_teamListGrid/TeamList/m_button",
+				"wait 1", "click m_soundButton", Options, "show TownScene/m_talkDialog", "tap TownScene/m_talkDialog", "wait 2", "tap TownScene/m_talkDialog", "wait 2",
+				Grid, "send TownScene/m_rewardPanel QuestRewardPanelOK", "send TownScene/m_invenPanel OpenPanel", "wait 2", "tap TownScene/m_talkDialog", "wait 1",
+				// the bag holds gold, the action points of a game started at noon, then the potion
+				"show UIRoot", "click m_soundButton", Options, "tap TownScene/m_invenPanel/m_invenGrid/InvenList#2/m_selectButton", "wait 1",
+				"click m_soundButton", Options, "show TownScene/m_talkDialog", "tap TownScene/m_talkDialog", "wait 2", "show TownScene/m_rewardPanel");
 			town = After(restart, "show TownScene");
 			Assert.Contains("\"Let us look at your team.\"", town);
 			Assert.True(Shows(town, "m_goldLabel", "500"));
+			Assert.Contains("\"lv 1 Naby\"", After(restart, Grid));
+			Assert.Contains("ClickButtonEffect", After(restart, "show UIRoot"));
+			bool sound = SoundOn(After(restart, Options));
+			Assert.True(SoundOn(After(restart, Options, 1)) == sound && SoundOn(After(restart, Options, 2)) != sound);
+			Assert.Contains("\"Each job has its own skills.\"", After(restart, "show TownScene/m_talkDialog"));
+			Assert.DoesNotContain("Naby", After(restart, Grid, 1));
+			Assert.Contains("ClickButtonEffect", After(restart, "show UIRoot", 1));
+			Assert.True(SoundOn(After(restart, Options, 3)) != sound && SoundOn(After(restart, Options, 4)) == sound);
+			Assert.Contains("\"Now you are ready for the town.\"", After(restart, "show TownScene/m_talkDialog", 1));
+			Assert.Contains("\"Quest complete: Into the Town\"", After(restart, "show TownScene/m_rewardPanel"));
 		}
 	}
 

@@ -47,7 +47,7 @@ public class SDToolEventPanel : FFMonoBehaviour {
 
 	void SetEventButton()
 	{
-		Object[] eventList = Resources.LoadAll("GameData/Skill/SkillEvent/");
+		Object[] eventList = Resources.LoadAll("GameData/SkillEvent/");
 		// Every asset under SkillEvent is cast to TextAsset, and its file name becomes the event
 		// name.
 		foreach(TextAsset currEvent in eventList) {

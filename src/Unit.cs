@@ -332,6 +332,10 @@ public class Unit : FFMonoBehaviour
 
 	public void StartAttackTag(Unit target)
 	{
+		// No skill in use (the direction tool plays a direction on units set with SetSkill): the tag resolves nothing.
+		if (SkillManager.Instance.m_currUseSkillInfo == null)
+			return;
+
 		SkillManager.Instance.SetAttackTag(target);
 
 		// Sent with each hit unit's id, so skill buffs aimed at the target find it.

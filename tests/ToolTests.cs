@@ -191,6 +191,30 @@ public class ToolTests
 	}
 
 	[Fact]
+	public void D8_DirectionToolPlaysAnAttackTagToItsEndAndAddsAnEventAnEffectAndASoundFromItsPickersThatLoadBack()
+	{
+		using (var tool = new HostSession())
+		{
+			const string panel = "SDToolControllerPanel", file = "Skill/SkillDirection/NormalAttack.xml";
+			string o = tool.Run("SDToolScene", "send SDToolScene Load", "tap SDToolScene/m_loadFilePanel/m_grid/NormalAttack", "send " + panel + " PlayButton",
+				"wait 2", "show " + panel + "/m_playButton", "send " + panel + "/m_effectSlider set_value 0.5",
+				"send " + panel + " AddEvent", "send " + panel + "/m_eventSettingPanel SelectAttackerEvent", "tap " + panel + "/m_eventSettingPanel/m_eventListGrid/Arrow",
+				"send " + panel + " EndEvent", "send " + panel + " AddEffect", "send " + panel + "/m_effectSettingPanel EffectSelect",
+				"tap " + panel + "/m_effectSettingPanel/m_effectListGrid/DeadEffect", "send " + panel + "/m_effectSettingPanel SelectAttacker",
+				"send " + panel + " AddSound", "send " + panel + "/m_soundSettingPanel ShowSoundList", "tap " + panel + "/m_soundSettingPanel/m_soundListGrid/Shield",
+				"send " + panel + "/m_soundSettingPanel SelectSound", "send " + panel + " EndSound", "send SDToolScene Save");
+			Assert.DoesNotContain("Exception", o);
+			Assert.Contains("m_text  \"Play\"", o);
+			string direction = Data(tool, file);
+			Assert.Contains("  <Event Value=\"0.5\" AttackerEvent=\"Arrow\" DefenderEvent=\"\" />\n  <Effect Value=\"0.5\" AttachIndex=\"Attacker\" EffectName=\"DeadEffect\" " +
+				"PosX=\"0\" PosY=\"0\" PosZ=\"0\" />\n  <Sound Value=\"0.5\" SoundName=\"Shield\" />\n", direction);
+
+			tool.Run("SDToolScene", "send SDToolScene Load", "tap SDToolScene/m_loadFilePanel/m_grid/NormalAttack", "send SDToolScene Save");
+			Assert.Equal(direction, Data(tool, file));
+		}
+	}
+
+	[Fact]
 	public void D9_SpriteToolWritesTheSheetOfTheModelItShoots()
 	{
 		using (var tool = new HostSession())

@@ -58,6 +58,8 @@ public class BattleInfoTargetPanel : GuiPanel
 		m_targetGrid.SetSmartStat(status, true);
 
 		m_skillObject.SetActive(m_skillInfo != null);
+		m_skillNameLabel.gameObject.SetActive(m_skillInfo != null);
+		m_damageLabel.gameObject.SetActive(m_skillInfo != null);
 		if (m_skillInfo == null)
 		{
 			return;

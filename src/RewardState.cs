@@ -9,6 +9,7 @@ public class RewardState : GameStateMachine
 {
 	public override void Enter()
 	{
+		BattleSpeedManager.Instance.EndBattle();
 		StageData stageData = UserInfo.Instance.stageData;
 		StageScript script = stageData.stageScript;
 		bool victory = !stageData.lose;

@@ -197,6 +197,12 @@ public class StageInfoPanel : GuiPanel
 
 	public void AutoBattleEnter()
 	{
+		// The rule of BattleScene.BattleAuto: only a stage cleared with three stars at this difficulty.
+		if (!UserInfo.Instance.stageData.IsRecieveClearReward(m_stageScript._stageIndex, ChanceManager.Instance.m_difficult))
+		{
+			PopupInfo.Instance.SetTextIndex("RequirePerfect");
+			return;
+		}
 		m_autoBattlePanel.OpenPanel(m_stageScript._stageIndex);
 	}
 

@@ -79,6 +79,12 @@ public class TownScene : FFMonoBehaviour
 		SoundManager.Instance.PlayTownBgmRandom();
 	}
 
+	// The stage map is built once its manager is awake (a stage finds the next one through StageManager.Instance).
+	public void Start()
+	{
+		m_stageManager.SettingStage();
+	}
+
 	public override void OnDestroy()
 	{
 		base.OnDestroy();

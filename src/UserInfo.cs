@@ -113,7 +113,8 @@ public class UserInfo : MonoBehaviour
 
 	/// <summary>
 	/// Called right after the saves are wiped: the tutorial quests ("Tutorial..." quests) are
-	/// recorded as finished, so the fresh game starts past them.
+	/// recorded as finished, and the tutorial battles as cleared (without their battles or rewards),
+	/// so the fresh game starts past them with Stage1 on the stage map.
 	/// </summary>
 	public void SetTutorialSkip()
 	{
@@ -121,6 +122,10 @@ public class UserInfo : MonoBehaviour
 		{
 			if (script._questIndexName.StartsWith("Tutorial"))
 				questData.RemoveQuest(script._questIndex);
+		}
+		for (int i = 1; i <= 5; i++)
+		{
+			stageData.CompleteStageAll("BattleBasic" + i, 0, 0, false);
 		}
 
 		m_syncSaveData = false;

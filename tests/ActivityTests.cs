@@ -202,6 +202,9 @@ public class ActivityTests
 		int now = (int)(DateTime.Now - new DateTime(2015, 1, 1)).TotalSeconds;
 		string dungeon = "<Dungeon><Myst Myst0=\"21\" Myst1=\"0\" Myst2=\"0\" CurrNum=\"1\" MaxNum=\"3\" Time=\"" + now + "\" Endless=\"0\" EnableReset=\"True\" />"
 			+ "<Event Index=\"31\" Start=\"" + now + "\" Duration=\"86400\" /></Dungeon>";
+		// Auto battle asks for an earlier three-star clear: Endless1, Myst1 and EventDungeon1 have one at every difficulty.
+		dungeon += "<Stage>" + string.Concat(new[] { 41, 21, 31 }.Select(i => "<Complete Index=\"" + i + "\" EnableRandom=\"False\">" + string.Concat(
+			new[] { "Normal", "Hard", "Hell", "Impossible", "OhMyGod" }.Select(d => "<Difficult Index=\"" + d + "\" MaxScore=\"100\" RecieveClearReward=\"True\" ClearNum=\"1\" />")) + "</Complete>")) + "</Stage>";
 		string[] auto = { "send TownScene/m_stageInfoPanel AutoBattleEnter", "send TownScene/m_stageInfoPanel/m_autoBattlePanel AutoBattleOK", "wait 60" };
 		string output = Play(Backup(more: dungeon, player: "CurrStamina=\"100\" MaxStamina=\"100\"").Replace("UnitIndex=\"1\" Level=\"3\"", "UnitIndex=\"1\" Level=\"41\""), out XmlDocument saved, null, new[] {
 				"send TownScene/m_trainingPanel OpenPanel", "wait 1", "send TownScene/m_trainingPanel/m_endlessTrainingPanel/m_endlessInfo2 TrainingEndlessSelect" }
@@ -225,7 +228,7 @@ public class ActivityTests
 		// dungeon about one time in four (28 tries, as the 61 action points allow, and 5 left for the Masu Lair).
 		string cleared = string.Concat(new[] { "Normal", "Hard", "Hell", "Impossible", "OhMyGod" }.Select(d =>
 			"<Difficult Index=\"" + d + "\" MaxScore=\"100\" RecieveClearReward=\"True\" ClearNum=\"1\" />"));
-		string[] hellBattle = { "send TownScene/m_stageManager SettingStage", "send TownScene/m_stageManager/m_stageGrid/Stage StageEnter",
+		string[] hellBattle = { "send TownScene/m_stageManager/m_stageGrid/Stage StageEnter",
 			"send TownScene/m_stageDifficultPanel DifficultHell", "send TownScene/m_stageInfoPanel StageStart", "wait 1", "send BattleScene BattleExit", "wait 1" };
 		string events = "TownScene/m_emergencyNoticePanel/m_eventDungeonPanel";
 		string output = Play(Backup(player: "CurrStamina=\"1000\" MaxStamina=\"1000\"",

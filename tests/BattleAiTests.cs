@@ -545,10 +545,10 @@ public class BattleAiTests : IClassFixture<BattleAiTests.Battle>
 [Collection("BattleInProcess")]
 public class BattleAiJobTests : IClassFixture<BattleAiTests.RunningBattle>
 {
-	static readonly string[] ToStage = { "send TownScene/m_stageManager SettingStage", "send TownScene/m_stageManager/m_stageGrid/Stage StageEnter" };
+	static readonly string[] ToStage = { "send TownScene/m_stageManager/m_stageGrid/Stage StageEnter" };
 	static readonly string[] Placed = { "wait 3", "tap BattleScene/m_endConditionPanel", "wait 1", "tap BattleScene/Tile1_2",
 		"send BattleScene/m_dispositionPanel CompleteDisposition", "wait 8" };
-	static readonly string[] ToBattle = Lines("send LoginScene EndFadeIn", "send LoginScene/m_startMenuPanel NoLogin", "wait 3", ToStage);
+	static readonly string[] ToBattle = Lines(BattleTests.ToTown, ToStage);
 	static readonly string[] AutoOnOff = { "tap BattleScene/m_autoBattleButton", "send BattleScene BattleAuto", "show BattleScene/m_notUsePanel" };
 
 	static string[] Lines(params object[] parts)
@@ -580,11 +580,15 @@ public class BattleAiJobTests : IClassFixture<BattleAiTests.RunningBattle>
 		{
 			string name = "show BattleScene/m_battleInfo/m_targetPanel/m_targetNameLabel";
 			string output = game.Run(null, Lines(ToBattle, "send TownScene/m_stageInfoPanel StageStart", Placed,
-				"tap BattleScene/Tile5_2", name, "send BattleScene ConfirmCancel", "send BattleScene ClickTurnEnd", "wait 8",
+				"tap BattleScene/Tile5_2", name, "send BattleScene ConfirmCancel", "tap BattleScene/Tile6_2", "show BattleScene/m_battleInfo/m_targetPanel",
+				"send BattleScene ConfirmCancel", "send BattleScene ClickTurnEnd", "wait 8",
 				"tap BattleScene/Tile2_2", name, "show BattleScene/m_battleInfo/m_playerHpLabel"));
 
 			// The archer (from 6,4) stopped four tiles off to shoot; the goblin (from 6,2) came next to the player.
 			Assert.Contains("\"lv 1 오크 궁수\"", After(output, name));
+			// The goblin, still at (6,2), is out of the player's reach: no skill and no damage are shown for it.
+			string far = After(output, "show BattleScene/m_battleInfo/m_targetPanel");
+			Assert.True(far.Contains("\"lv 1 고블린\"") && !far.Contains("m_skillNameLabel") && !far.Contains("m_damageLabel"), far);
 			Assert.Contains("\"lv 1 고블린\"", After(output, name, 1));
 			Assert.Matches("\"1[0-3][0-9] / 144\"", After(output, "show BattleScene/m_battleInfo/m_playerHpLabel"));
 		}
@@ -616,17 +620,26 @@ public class BattleAiJobTests : IClassFixture<BattleAiTests.RunningBattle>
 		using (HostSession game = new HostSession())
 		{
 			string turn = "show BattleScene/m_gameInfoPanel/m_totalTurnLabel";
-			// A fresh player is refused; the stage's own auto battle then wins it with three stars.
-			string first = game.Run(null, Lines(ToBattle, "send TownScene/m_stageInfoPanel StageStart", Placed, "send BattleSpeedManager BattleSpeedUp",
-				"show UIRoot", AutoOnOff, "show BattleScene/m_autoBattleButton", "send BattleScene BattleExit", "wait 3", ToStage,
-				"send TownScene/m_stageInfoPanel AutoBattleEnter", "send TownScene/m_stageInfoPanel/m_autoBattlePanel AutoBattleOK", "wait 60"));
-			Assert.Contains("\"전투 속도: 빠름\"", After(first, "show UIRoot"));
-			Assert.Contains("\"별 세 개로 클리어한 스테이지에서만 자동 전투를 쓸 수 있습니다.\"", After(first, AutoOnOff[2]));
+			// A fresh player is refused, by the stage panel and in the battle, and wins at Fast speed by holding out (three stars).
+			// Back in the town at normal speed, the notice that refuses auto battle at Hard, not cleared yet, stays its two seconds (45 frames are 1.5 s).
+			string refused = "\"별 세 개로 클리어한 스테이지에서만 자동 전투를 쓸 수 있습니다.\"";
+			string first = game.Run(null, Lines(ToBattle, "send TownScene/m_stageInfoPanel AutoBattleEnter", "show UIRoot", "show TownScene/m_stageInfoPanel/m_autoBattlePanel",
+				"send TownScene/m_stageInfoPanel StageStart", Placed, "send BattleSpeedManager BattleSpeedUp", "show UIRoot", AutoOnOff, "show BattleScene/m_autoBattleButton", BattleTests.HoldOut,
+				ToStage, "send TownScene/m_stageDifficultPanel DifficultHard", "send TownScene/m_stageInfoPanel AutoBattleEnter", "frames 45", "show UIRoot"));
+			Assert.Contains(refused, After(first, "show UIRoot"));
+			Assert.Contains("m_autoBattlePanel is inactive", After(first, "show TownScene/m_stageInfoPanel/m_autoBattlePanel"));
+			Assert.Contains("\"전투 속도: 빠름\"", After(first, "show UIRoot", 1));
+			Assert.Contains(refused, After(first, AutoOnOff[2]));
 			Assert.DoesNotContain("m_onSprite", After(first, "show BattleScene/m_autoBattleButton"));
+			Assert.Contains(refused, After(first, "show UIRoot", 2));
 
-			// The speed is kept; auto battle now plays the turns on, and switched off the battle waits at the player's turn.
-			string second = game.Run(null, Lines(ToBattle, "send TownScene/m_stageDifficultPanel DifficultNormal", "send TownScene/m_stageInfoPanel StageStart",
-				Placed, "show BattleSpeedManager", AutoOnOff, turn, "wait 10", turn, AutoOnOff, "wait 20", turn, "wait 20", turn, "show BattleScene/m_resultPanel"));
+			// The stage panel's auto battle now plays the stage. The speed is kept; auto battle in the battle plays the turns on,
+			// and switched off the battle waits at the player's turn.
+			string second = game.Run(null, Lines(BattleTests.Again, ToStage, "send TownScene/m_stageDifficultPanel DifficultNormal",
+				"send TownScene/m_stageInfoPanel AutoBattleEnter", "send TownScene/m_stageInfoPanel/m_autoBattlePanel AutoBattleOK", "wait 60",
+				ToStage, "send TownScene/m_stageDifficultPanel DifficultNormal", "send TownScene/m_stageInfoPanel StageStart", Placed,
+				"show BattleSpeedManager", AutoOnOff, turn, "wait 10", turn, AutoOnOff, "wait 20", turn, "wait 20", turn, "show BattleScene/m_resultPanel"));
+			Assert.Matches("\\[Scene\\] BattleScene[\\s\\S]*\\[Scene\\] TownScene", After(second, "wait 60"));
 			Assert.Contains("\"Fast\"", After(second, "show BattleSpeedManager"));
 			Assert.Contains("\"다음 턴부터 자동 전투를 합니다.\"", After(second, AutoOnOff[2]));
 			Assert.Contains("\"다음 턴부터 자동 전투를 멈춥니다.\"", After(second, AutoOnOff[2], 1));

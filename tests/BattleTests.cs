@@ -10,9 +10,14 @@ using Xunit;
 /// </summary>
 public class BattleTests
 {
-	static readonly string[] ToTown = { "send LoginScene EndFadeIn", "send LoginScene/m_startMenuPanel NoLogin", "wait 3" };
+	// A fresh game that skips the tutorial (LoginScene.DebugMode), so the stage map shows Stage1; Again starts the same game anew.
+	internal static readonly string[] ToTown = { "send LoginScene DebugMode", "wait 1", "send LoginScene/m_andMenuPanel StartGame", "wait 3" };
+	internal static readonly string[] Again = { "send LoginScene EndFadeIn", "send LoginScene/m_startMenuPanel NoLogin", "wait 3" };
 	// The stage map's first node: Stage1, whose info panel then opens.
-	static readonly string[] ToStage = { "send TownScene/m_stageManager SettingStage", "send TownScene/m_stageManager/m_stageGrid/Stage StageEnter" };
+	static readonly string[] ToStage = { "send TownScene/m_stageManager/m_stageGrid/Stage StageEnter" };
+	// Once placed, the player ends each turn until 40 turn ticks have passed: a win with no loss, three stars. Then back to the town.
+	internal static readonly string[] HoldOut = Lines(Enumerable.Repeat(new[] { "wait 10", "send BattleScene ClickTurnEnd" }, 5).SelectMany(l => l).ToArray(),
+		"wait 5", "tap BattleScene/m_resultPanel", "wait 3");
 	// Into the battle, past its conditions; the player then stands on the first spawn tile.
 	static readonly string[] ToBattle = Lines(ToTown, ToStage, "send TownScene/m_stageInfoPanel StageStart", "wait 3", "tap BattleScene/m_endConditionPanel", "wait 1");
 
@@ -41,9 +46,10 @@ public class BattleTests
 		{
 			// The player has 100 stamina; the stage costs 10 and 2 action points a start.
 			string[] enter = Lines(ToStage, "send TownScene/m_stageInfoPanel StageStart", "wait 1", "send BattleScene BattleExit", "wait 1");
-			string output = game.Run(null, Lines(ToTown, ToStage, "show TownScene/m_stageInfoPanel",
+			string output = game.Run(null, Lines(ToTown, "show TownScene/m_stageManager/m_stageGrid", ToStage, "show TownScene/m_stageInfoPanel",
 				Enumerable.Repeat(enter, 11).SelectMany(l => l).ToArray(), "show UIRoot", "show TownScene/m_assetsPanel"));
 
+			Assert.Contains("m_name  \"숲길\"", After(output, "show TownScene/m_stageManager/m_stageGrid"));
 			string info = After(output, "show TownScene/m_stageInfoPanel");
 			foreach (string label in new[] { "\"숲길\"", "\"보통\"", "\"10\"", "\"2\"" })
 				Assert.Contains(label, info.Substring(0, info.IndexOf("> send", StringComparison.Ordinal)));
@@ -116,17 +122,16 @@ public class BattleTests
 	{
 		using (HostSession game = new HostSession())
 		{
-			// Auto battle plays for the player until all enemies fall or 40 turn ticks pass.
-			string won = game.Run(null, Lines(ToTown, ToStage, "send TownScene/m_stageInfoPanel AutoBattleEnter",
-				"send TownScene/m_stageInfoPanel/m_autoBattlePanel AutoBattleOK", "wait 60", "show TownScene/m_assetsPanel"));
+			string won = game.Run(null, Lines(ToBattle, "tap BattleScene/Tile1_2", "send BattleScene/m_dispositionPanel CompleteDisposition", HoldOut,
+				"show TownScene/m_assetsPanel"));
 			string assets = After(won, "show TownScene/m_assetsPanel");
-			Assert.Contains("[Scene] TownScene", After(won, "wait 60"));
-			// Clear reward 100 gold (more for kills) and the first clear's 10 crystals.
+			Assert.Contains("[Scene] TownScene", After(won, "tap BattleScene/m_resultPanel"));
+			// The clear reward's 100 gold and, for three stars, the first clear's 10 crystals.
 			Assert.Matches("m_goldLabel\n    m_text  \"[1-9][0-9][0-9]\"", assets);
 			Assert.Contains("m_crystalLabel\n    m_text  \"10\"", assets);
 
 			// Saved: a new start has it, and the cleared stage opens its difficulty choice first.
-			string again = game.Run(null, Lines(ToTown, "show TownScene/m_assetsPanel", ToStage,
+			string again = game.Run(null, Lines(Again, "show TownScene/m_assetsPanel", ToStage,
 				"send TownScene/m_stageDifficultPanel DifficultHard", "show TownScene/m_stageInfoPanel/m_difficultLabel",
 				"send TownScene/m_stageInfoPanel StageStart", "wait 3", "tap BattleScene/m_endConditionPanel", "wait 1",
 				"tap BattleScene/Tile1_2", "send BattleScene/m_dispositionPanel CompleteDisposition", "wait 1",

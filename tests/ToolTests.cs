@@ -47,7 +47,7 @@ public class ToolTests
 			Assert.Equal(3, Regex.Matches(o, "  WayPoint\n").Count);
 			Assert.Equal(map, Data(tool, "Map/BattleBasic1.xml"));
 
-			o = tool.Run(null, With(ToTown, "send TownScene/m_stageManager SettingStage", "send TownScene/m_stageManager/m_stageGrid/Stage StageEnter",
+			o = tool.Run(null, With(BattleTests.ToTown, "send TownScene/m_stageManager/m_stageGrid/Stage StageEnter",
 				"send TownScene/m_stageInfoPanel StageStart", "wait 3", "show BattleScene"));
 			Assert.Contains("\n  Tile7_8\n", o);
 		}

@@ -145,8 +145,9 @@ namespace UnityEngine
 		// the prefabs that the code destroys itself (BorderAlert, CastingCircle, buff effects) stay. Their clones live a second.
 		internal static readonly HashSet<string> s_effects = new HashSet<string> { "DeadEffect", "PlayerGen", "EnemyGen", "RegistEffect" };
 
-		// Parts the editor left hidden, that the code shows when due: owner class, field (a learn-list row's "already learned" mark).
-		static readonly string[][] s_hidden = { new[] { "SkillLearnList", "m_alreadyLearnSprite" } };
+		// Parts the editor left hidden, that the code shows when due: owner class, field (a learn-list row's "already learned" mark,
+		// a stage's stars for the difficulties cleared with three stars).
+		static readonly string[][] s_hidden = { new[] { "SkillLearnList", "m_alreadyLearnSprite" }, new[] { "Stage", "m_difficultStar" } };
 
 		static Type ComponentType(string name)
 		{

@@ -348,8 +348,8 @@ public class TeamData
 
         bool isFix = false;
         // Only the fixed slots, Start through BelongLast, follow the grade table (the Select slots hold
-        // learned skills). A missing skill is added at level 1, a slot the table leaves empty (index 0) is cleared, and a different
-        // index is replaced while keeping the current level.
+        // learned skills). A missing skill is added at level 1, a slot the table leaves empty (index 0)
+        // is cleared, and a different index is replaced while keeping the current level.
         for (SkillSlotIndex i = SkillSlotIndex.Start; i <= SkillSlotIndex.BelongLast; i++)
         {
             SkillSaveData skillData = data.skillListInfo[(int)i];

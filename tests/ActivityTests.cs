@@ -19,6 +19,13 @@ public class ActivityTests
 			+ "<Quest><Remove Index=\"1\" /><Remove Index=\"2\" /><Remove Index=\"3\" /><Remove Index=\"10\" /></Quest>" + more + "</ROOT>";
 	}
 
+	/// <summary>The stages cleared with three stars at every difficulty, as the backup lists them.</summary>
+	static string Cleared(params int[] stages)
+	{
+		return "<Stage>" + string.Concat(stages.Select(i => "<Complete Index=\"" + i + "\" EnableRandom=\"False\">" + string.Concat(new[] { "Normal", "Hard", "Hell", "Impossible", "OhMyGod" }
+			.Select(d => "<Difficult Index=\"" + d + "\" MaxScore=\"100\" RecieveClearReward=\"True\" ClearNum=\"1\" />")) + "</Complete>")) + "</Stage>";
+	}
+
 	/// <summary>Plays the lines between sign-in and the closing backup; returns what the host printed and the backup.</summary>
 	static string Play(string backup, out XmlDocument saved, string adResult = null, params string[] lines)
 	{
@@ -202,9 +209,8 @@ public class ActivityTests
 		int now = (int)(DateTime.Now - new DateTime(2015, 1, 1)).TotalSeconds;
 		string dungeon = "<Dungeon><Myst Myst0=\"21\" Myst1=\"0\" Myst2=\"0\" CurrNum=\"1\" MaxNum=\"3\" Time=\"" + now + "\" Endless=\"0\" EnableReset=\"True\" />"
 			+ "<Event Index=\"31\" Start=\"" + now + "\" Duration=\"86400\" /></Dungeon>";
-		// Auto battle asks for an earlier three-star clear: Endless1, Myst1 and EventDungeon1 have one at every difficulty.
-		dungeon += "<Stage>" + string.Concat(new[] { 41, 21, 31 }.Select(i => "<Complete Index=\"" + i + "\" EnableRandom=\"False\">" + string.Concat(
-			new[] { "Normal", "Hard", "Hell", "Impossible", "OhMyGod" }.Select(d => "<Difficult Index=\"" + d + "\" MaxScore=\"100\" RecieveClearReward=\"True\" ClearNum=\"1\" />")) + "</Complete>")) + "</Stage>";
+		// Auto battle asks for an earlier three-star clear: Endless1, Myst1 and EventDungeon1 have one.
+		dungeon += Cleared(41, 21, 31);
 		string[] auto = { "send TownScene/m_stageInfoPanel AutoBattleEnter", "send TownScene/m_stageInfoPanel/m_autoBattlePanel AutoBattleOK", "wait 60" };
 		string output = Play(Backup(more: dungeon, player: "CurrStamina=\"100\" MaxStamina=\"100\"").Replace("UnitIndex=\"1\" Level=\"3\"", "UnitIndex=\"1\" Level=\"41\""), out XmlDocument saved, null, new[] {
 				"send TownScene/m_trainingPanel OpenPanel", "wait 1", "send TownScene/m_trainingPanel/m_endlessTrainingPanel/m_endlessInfo2 TrainingEndlessSelect" }
@@ -226,13 +232,11 @@ public class ActivityTests
 	{
 		// Stage1 cleared, so its difficulty can be chosen; each Hell start and exit returns to the town, whose roll opens a Masu
 		// dungeon about one time in four (28 tries, as the 61 action points allow, and 5 left for the Masu Lair).
-		string cleared = string.Concat(new[] { "Normal", "Hard", "Hell", "Impossible", "OhMyGod" }.Select(d =>
-			"<Difficult Index=\"" + d + "\" MaxScore=\"100\" RecieveClearReward=\"True\" ClearNum=\"1\" />"));
 		string[] hellBattle = { "send TownScene/m_stageManager/m_stageGrid/Stage StageEnter",
 			"send TownScene/m_stageDifficultPanel DifficultHell", "send TownScene/m_stageInfoPanel StageStart", "wait 1", "send BattleScene BattleExit", "wait 1" };
 		string events = "TownScene/m_emergencyNoticePanel/m_eventDungeonPanel";
 		string output = Play(Backup(player: "CurrStamina=\"1000\" MaxStamina=\"1000\"",
-				more: "<Player MaxPlayerLevel=\"41\" /><Stage><Complete Index=\"11\" EnableRandom=\"False\">" + cleared + "</Complete></Stage>"),
+				more: "<Player MaxPlayerLevel=\"41\" />" + Cleared(11)),
 			out XmlDocument saved, null, Enumerable.Repeat(hellBattle, 28).SelectMany(l => l).Concat(new[] {
 				"send TownScene/m_emergencyNoticePanel OpenPanel", "wait 2", "show " + events,
 				"send " + events + "/m_listGrid/EventDungeonInfoList DifficultNormal", "send TownScene/m_stageInfoPanel StageStart", "wait 3",

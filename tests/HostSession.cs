@@ -69,6 +69,24 @@ public sealed class HostSession : IDisposable
 
 	public string ReadFile(string path) { return File.ReadAllText(Path.Combine(Folder, path)); }
 
+	// The sign-in that restores the cloud backup (AndMenuPanel.LoadData), and the game's closing backup.
+	public static readonly string[] SignIn = { "wait 7", "send LoginScene/m_settingLanguagePanel SelectEnglish", "wait 2", "send LoginScene/m_andMenuPanel LoadData", "wait 5" };
+	public static readonly string[] BackUp = { "key Escape", "wait 1", "send UIRoot/Camera/Center/GameEndPanel BackupData", "wait 1" };
+
+	/// <summary>The cloud backup (saved games' snapshot), as the sign-in finds it and the game writes it.</summary>
+	public void PlaceBackup(string backup)
+	{
+		Directory.CreateDirectory(Path.Combine(Folder, "Saves", "Snapshots"));
+		File.WriteAllText(Path.Combine(Folder, "Saves", "Snapshots", "FirstTactics"), backup);
+	}
+
+	public XmlDocument ReadBackup()
+	{
+		XmlDocument saved = new XmlDocument();
+		saved.LoadXml(ReadFile("Saves/Snapshots/FirstTactics"));
+		return saved;
+	}
+
 	/// <summary>
 	/// A returning player: the cloud backup is restored through the sign-in, the lines are typed, and the game backs
 	/// up again; returns what the host printed, and the closing backup in saved.
@@ -77,15 +95,11 @@ public sealed class HostSession : IDisposable
 	{
 		using (HostSession session = new HostSession())
 		{
-			Directory.CreateDirectory(Path.Combine(session.Folder, "Saves", "Snapshots"));
-			File.WriteAllText(Path.Combine(session.Folder, "Saves", "Snapshots", "FirstTactics"), backup);
+			session.PlaceBackup(backup);
 			if (adResult != null)
 				session.Settings["GAME_AD_RESULT"] = adResult;
-			string[] signIn = { "wait 7", "send LoginScene/m_settingLanguagePanel SelectEnglish", "wait 2", "send LoginScene/m_andMenuPanel LoadData", "wait 5" };
-			string[] backUp = { "key Escape", "wait 1", "send UIRoot/Camera/Center/GameEndPanel BackupData", "wait 1" };
-			string output = session.Run(null, signIn.Concat(lines).Concat(backUp).ToArray());
-			saved = new XmlDocument();
-			saved.LoadXml(session.ReadFile("Saves/Snapshots/FirstTactics"));
+			string output = session.Run(null, SignIn.Concat(lines).Concat(BackUp).ToArray());
+			saved = session.ReadBackup();
 			return output;
 		}
 	}

@@ -150,15 +150,12 @@ public class TownTests
 		const string Skill = "TownScene/m_skillPanel";
 		using (HostSession session = new HostSession())
 		{
-			Directory.CreateDirectory(Path.Combine(session.Folder, "Saves", "Snapshots"));
-			File.WriteAllText(Path.Combine(session.Folder, "Saves", "Snapshots", "FirstTactics"), Backup(Knight, new[] { 1, 10000, 5, 10, 80, 2 }));
-			session.Run(null, "wait 7", "send LoginScene/m_settingLanguagePanel SelectEnglish", "wait 2", "send LoginScene/m_andMenuPanel LoadData", "wait 5",
-				"send " + Team + " OpenPanel", "send " + Team + "/m_teamListPanel TeamSelect 11", "send " + Team + " SkillEnter", "send " + Skill + " SkillSelect",
+			session.PlaceBackup(Backup(Knight, new[] { 1, 10000, 5, 10, 80, 2 }));
+			session.Run(null, HostSession.SignIn.Concat(new[] { "send " + Team + " OpenPanel", "send " + Team + "/m_teamListPanel TeamSelect 11", "send " + Team + " SkillEnter", "send " + Skill + " SkillSelect",
 				"send " + Skill + "/m_selectSkillListGrid/SkillList SkillListButton", "send TownScene/m_skillLearnPanel/m_buySkillLIstGrid/LearnSkillList SkillLearn",
-				"send TownScene/m_learnSkillConfirmPanel YesButton", "send " + Skill + " SkillDoStrengthen", "send TownScene/m_skillStrengthenConfirmPanel YesButton");
-			session.Run(null, "wait 7", "send LoginScene/m_andMenuPanel StartGame", "wait 5", "key Escape", "wait 1", "send UIRoot/Camera/Center/GameEndPanel BackupData", "wait 1");
-			XmlDocument saved = new XmlDocument();
-			saved.LoadXml(session.ReadFile("Saves/Snapshots/FirstTactics"));
+				"send TownScene/m_learnSkillConfirmPanel YesButton", "send " + Skill + " SkillDoStrengthen", "send TownScene/m_skillStrengthenConfirmPanel YesButton" }).ToArray());
+			session.Run(null, new[] { "wait 7", "send LoginScene/m_andMenuPanel StartGame", "wait 5" }.Concat(HostSession.BackUp).ToArray());
+			XmlDocument saved = session.ReadBackup();
 			Assert.Equal("2", saved.SelectSingleNode("ROOT/Team/Mate/Skill[@Index='20' and @SlotIndex='Select1']/@Level")?.Value);
 		}
 	}

@@ -19,6 +19,7 @@ public class AccumStatBuff : BuffEffectBase
 			return;
 
 		m_numAccum++;
+		float prevAccumValue = m_accumValue;
 		m_accumValue += m_buffData._value;
 
 		// A positive cap limits growth upward, a negative cap limits it downward; zero means no
@@ -34,9 +35,9 @@ public class AccumStatBuff : BuffEffectBase
 				m_accumValue = m_buffData._maxValue;
 		}
 
-		// The full _value is added to the stat even when the stored total was clipped, so the last
-		// stack can add more than the total later removed.
-		m_ownerStat.AddBuffStatus(m_buffData._statIndex, m_buffData._value);
+		// Only the actual growth of the stored total is added to the stat, so the sum added always
+		// matches the total later removed.
+		m_ownerStat.AddBuffStatus(m_buffData._statIndex, m_accumValue - prevAccumValue);
 
 		SetBuffAlarmEffect(m_buffData._statIndex, m_buffData._value);
 

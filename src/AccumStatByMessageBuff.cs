@@ -45,15 +45,16 @@ public class AccumStatByMessageBuff : BuffEffectBase
 
 		m_numAccum++;
 
+		float prevAccumValue = m_accumValue;
 		m_accumValue += m_buffData._value;
 
 		if (m_buffData._maxValue > 0.0f && m_accumValue > m_buffData._maxValue)
 			m_accumValue = m_buffData._maxValue;
 
-		// The stat grows by the raw _value even when the stored total is clipped to the cap.
-		m_ownerStat.AddBuffStatus(m_buffData._statIndex, m_buffData._value);
+		// The stat grows by the amount actually added to the stored total after clipping to the cap.
+		m_ownerStat.AddBuffStatus(m_buffData._statIndex, m_accumValue - prevAccumValue);
 
-		SetBuffAlarmEffect(m_buffData._statIndex, m_buffData._value);
+		SetBuffAlarmEffect(m_buffData._statIndex, m_accumValue - prevAccumValue);
 
 		if (BattleScene.Instance && BattleScene.Instance.IsCurrState(GameState.Play))
 			BattlePopupInfo.Instance.SetTextIndexArgument("BattleBuffStart", m_owner.GetName(), m_skillName);

@@ -252,6 +252,7 @@ public class AdvertisingPanel : GuiPanel
 	/// </summary>
 	void OnApplicationPause( bool pause )
 	{
-		Refresh();
+		if( m_advertisingList.Count > 0 )
+			Refresh();
 	}
 }

@@ -51,7 +51,7 @@ public class BattleCamera : FFMonoBehaviour
 			{
 				this.m_myTransform.position = this.m_moveCameraPos;
 				this.m_completeMove = true;
-				// Zeroed after arrival so MoveCamera's additive step starts from a clean offset.
+				// Zeroed after arrival.
 				this.m_moveCameraPos = Vector3.zero;
 			}
 
@@ -100,8 +100,8 @@ public class BattleCamera : FFMonoBehaviour
 	public void GenPos(Vector3 pos)
 	{
 		this.m_startPos = this.m_myTransform.position;
-		// Keeps the previous target's x and sets y to 0; only z is taken from pos.
-		this.m_moveCameraPos = new Vector3(this.m_moveCameraPos.x, 0, pos.z);
+		// Keeps the pending target's x (or the current x once arrived) and sets y to 0; only z is taken from pos.
+		this.m_moveCameraPos = new Vector3(this.m_completeMove ? this.m_myTransform.position.x : this.m_moveCameraPos.x, 0, pos.z);
 		this.m_completeMove = false;		
 		this.m_moveLerpTime = 0f;
 	}
@@ -116,11 +116,9 @@ public class BattleCamera : FFMonoBehaviour
 	/// </summary>
 	public void MoveCamera(Vector3 direction)
 	{
-		this.m_moveCameraPos.x = -direction.x;
-		this.m_moveCameraPos.y = 0f;
-		this.m_moveCameraPos.z = -direction.y;
+		var dragOffset = new Vector3(-direction.x, 0f, -direction.y);
 		var tempPos = this.m_myTransform.position;
-		tempPos += this.m_moveCameraPos;
+		tempPos += dragOffset;
 
 		if (tempPos.x <= 0f)
 		{

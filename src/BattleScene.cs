@@ -258,9 +258,8 @@ public class BattleScene : FFMonoBehaviour
 	}
 
 	/// <summary>
-	/// Victory is checked before loss, and a met condition does not stop the loop, so EndBattle can
-	/// run more than once in one frame if several conditions hold; the last call decides the saved
-	/// lose flag.
+	/// Victory is checked before loss, and the first met condition ends the check, so EndBattle runs
+	/// at most once per call and a victory takes precedence over a loss in the same frame.
 	/// </summary>
 	public void CheckEndGame()
 	{	
@@ -269,6 +268,7 @@ public class BattleScene : FFMonoBehaviour
 			if(m_victoryConditionList[i].IsSatisfyCondition() == true)
 			{
 				EndBattle(true);
+				return;
 			}
 		}
 		for(int i = 0; i < m_loseConditionList.Count; i++)
@@ -276,6 +276,7 @@ public class BattleScene : FFMonoBehaviour
 			if(m_loseConditionList[i].IsSatisfyCondition() == true)
 			{
 				EndBattle(false);
+				return;
 			}
 		}
 	}

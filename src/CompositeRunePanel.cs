@@ -321,7 +321,10 @@ public class CompositeRunePanel : GuiPanel
 		for(int i=0; i<m_materialList.Length; i++)
 		{
 			m_materialList[i].Reset();
+			m_materialStatList[i].SetActive(false);
 		}
+		
+		m_compositeGrade = ItemGrade.None;
 		
 		Util.RemoveGridChild(m_enhanceRuneGrid);
 		

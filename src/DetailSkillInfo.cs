@@ -43,13 +43,12 @@ public class DetailSkillInfo : MonoBehaviour
         // 타일 지우기
         for (int index = 0; index < m_tileRadiusGrid.transform.childCount; ++index)
         {
-            UISprite destroySprite = m_tileRadiusGrid.transform.GetChild(index).GetComponent<UISprite>();
-            if (destroySprite == null)
-                continue;
+            UISprite[] destroySprites = m_tileRadiusGrid.transform.GetChild(index).GetComponents<UISprite>();
 
             // Immediate removal so the grid is clean within this same call before new tiles are
             // added.
-            DestroyImmediate(destroySprite);
+            for (int spriteIndex = 0; spriteIndex < destroySprites.Length; ++spriteIndex)
+                DestroyImmediate(destroySprites[spriteIndex]);
         }
 
         if (skillScript._passiveSkill == true)

@@ -382,8 +382,7 @@ public class EnhanceRuneData
     }
 
     /// <summary>
-    /// This changes the stored record only; the in-memory copy in m_enhanceRuneList keeps its old
-    /// level.
+    /// This changes the stored record and replaces the in-memory copy in m_enhanceRuneList with it.
     /// </summary>
     public void EnhanceRuneStrengthen(int arrayIndex)
     {
@@ -394,6 +393,8 @@ public class EnhanceRuneData
         // Throws if the rune has no first main status.
         data._mainStatus[0]._level++;
         SaveEnhanceRuneData(arrayIndex, data);
+        if (m_enhanceRuneList.ContainsKey(arrayIndex))
+            m_enhanceRuneList[arrayIndex] = data;
     }
 
     /// <summary>

@@ -108,7 +108,7 @@ public class GainEnhanceRunePanel : GuiPanel {
 	{
 		ShowPanel ();
 		
-		UserInfo.Instance.enhanceRuneData.AddEnhanceRune(saveData);
+		m_arrayIndex = UserInfo.Instance.enhanceRuneData.AddEnhanceRune(saveData);
 		
 		SetInfo(saveData);
 

@@ -109,6 +109,8 @@ public class StrengthenRunePanel : GuiPanel
 		m_currIcon = selectIcon;
 		m_currIcon._select = true; //선택.
 		
+		if(m_arrayIndex != arrayIndex)
+			m_failBonus = 0;
 		m_arrayIndex = arrayIndex;
 		
 		RefreshRuneInfo();

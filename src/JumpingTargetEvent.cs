@@ -100,6 +100,7 @@ public class JumpingTargetEvent : BasicSkillEvent
                     // target's position.
                     if(m_target.IsCurrState(UnitState.DEAD))
                     {
+                        m_return = false;
                         SetEnd();  
                     }
                     else

@@ -7,7 +7,7 @@ public class LobbyCamera : FFMonoBehaviour {
 
 	private static LobbyCamera instance;
 	private float	m_adjustTime;
-	private bool	m_adjust;
+	private bool	m_adjust = true;
 	private Vector3	m_clickPos;
 	private Vector3	m_adjustStartPos;
 	private Vector3	m_start;
@@ -31,16 +31,6 @@ public class LobbyCamera : FFMonoBehaviour {
 	
 	public void	Update()
 	{	
-		if(m_moving == false)
-			return;
-		
-		// Releasing the primary button ends the drag.
-		if(Input.GetMouseButton(0) == false)
-		{
-			m_moving = false;
-			return;
-		}
-		
 		if(m_adjust == false)
 		{
 			// The glide to the selected point takes about a third of a second, because deltaTime*3
@@ -52,6 +42,16 @@ public class LobbyCamera : FFMonoBehaviour {
 				transform.position = m_clickPos;
 				m_adjust = true;
 			}
+		}
+		
+		if(m_moving == false)
+			return;
+		
+		// Releasing the primary button ends the drag.
+		if(Input.GetMouseButton(0) == false)
+		{
+			m_moving = false;
+			return;
 		}
 		
 		// Only the drag direction counts. After Normalize, each frame moves a fixed 0.3 units

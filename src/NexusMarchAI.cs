@@ -9,7 +9,7 @@ public class NexusMarchAI : BaseAI
 {
     private GameObject m_panicEffect;
     /// <summary>
-    /// Reused for each scan and never cleared, so tiles from earlier scans stay in the list.
+    /// Reused for each scan and cleared before each one.
     /// </summary>
     List<Tile> m_serchEnemy = new List<Tile>();
 
@@ -34,6 +34,7 @@ public class NexusMarchAI : BaseAI
             return;
         }
 
+        m_serchEnemy.Clear();
         TileManager.Instance.pathFinding.CollectTileListByRange(m_serchEnemy, m_owner.GetCurrTile(), null, 3);
         for (int i = 0; i < m_serchEnemy.Count; i++)
         {

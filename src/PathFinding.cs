@@ -321,8 +321,8 @@ public class PathFinding
                 {
                     // The side direction is measured from ownerTile, not from the spine tile. All
                     // rows widen along the same axis.
-                    tempTile = ownerTile;
-                    outerTile = subList[i].GetDirectionTile(tempTile, 90);
+                    tempTile = subList[i];
+                    outerTile = subList[i].GetDirectionTile(ownerTile, 90);
                     if (outerTile && !list.Contains(outerTile))
                         list.Add(outerTile);
     
@@ -340,8 +340,8 @@ public class PathFinding
                         }
                     }
     
-                    tempTile = ownerTile;
-                    outerTile = subList[i].GetDirectionTile(tempTile, 270);
+                    tempTile = subList[i];
+                    outerTile = subList[i].GetDirectionTile(ownerTile, 270);
                     if (outerTile && !list.Contains(outerTile))
                         list.Add(outerTile);
     

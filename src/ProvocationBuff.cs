@@ -8,6 +8,8 @@ public class ProvocationBuff : BuffEffectBase
 	/// </summary>
 	SkillLineRenderer m_lineRenderer	= null;
 
+	bool m_statApplied = false;
+
 	public override void Init(Unit owner, UnitStatus unitStat, Unit caster, BuffData buffData, int castSkillIndex, string skillName)
 	{
 		base.Init(owner, unitStat, caster, buffData, castSkillIndex, skillName);
@@ -42,7 +44,11 @@ public class ProvocationBuff : BuffEffectBase
 		// The caster becomes the owner's forced target until the buff ends.
 		m_owner._statusSwitch._provocationTarget = m_caster;
 
-		m_ownerStat.AddBuffStatus(m_buffData._statIndex, m_buffData._value);
+		if (!m_statApplied)
+		{
+			m_ownerStat.AddBuffStatus(m_buffData._statIndex, m_buffData._value);
+			m_statApplied = true;
+		}
 
 		SetBuffAlarmEffect(m_buffData._statIndex, m_buffData._value);
 
@@ -60,7 +66,11 @@ public class ProvocationBuff : BuffEffectBase
 		if (m_lineRenderer)
 			Destroy(m_lineRenderer.gameObject);
 
-		m_ownerStat.EndBuffStatus(m_buffData._statIndex, -m_buffData._value);
+		if (m_statApplied)
+		{
+			m_ownerStat.EndBuffStatus(m_buffData._statIndex, -m_buffData._value);
+			m_statApplied = false;
+		}
 
 		SetBuffAlarmEffect(m_buffData._statIndex, -m_buffData._value);
 
@@ -93,8 +103,8 @@ public class ProvocationBuff : BuffEffectBase
 	}
 
 	/// <summary>
-	/// Reapplying refreshes the caster and duration and runs StartBuff again, adding the stat value
-	/// once more.
+	/// Reapplying refreshes the caster and duration and runs StartBuff again; the stat value
+	/// stays applied only once.
 	/// </summary>
 	public override void SetDuplicate(Unit caster)
 	{

@@ -87,6 +87,10 @@ public class QuestParser
         for(int i = 0; i < list.Count; ++i)
         {
             XmlNode node = list[i];
+            if(node.Name.IndexOf("#") != -1)
+            {
+                continue;
+            }
             ActiveCondition activeCondition = null;
             // The class name is the node name plus "Condition". Each condition is parsed from its
             // node before Init.

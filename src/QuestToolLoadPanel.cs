@@ -29,9 +29,13 @@ public class QuestToolLoadPanel : GuiPanel
         foreach (KeyValuePair<string, QuestScript> pair in QuestToolScene.Instance.GetDataList())
         {
             QuestScript questScript = pair.Value;
-            // Add throws if two quests have the same name; this list has no duplicate check like
-            // the item picker.
-            m_list.Add(questScript._questName, questScript);
+            // Quests sharing a name are kept apart by appending the data list key.
+            string listKey = questScript._questName;
+            if (m_list.ContainsKey(listKey))
+            {
+                listKey += pair.Key;
+            }
+            m_list.Add(listKey, questScript);
         }
 
         foreach (KeyValuePair<string, QuestScript> pair in m_list)

@@ -211,7 +211,7 @@ public class STSkillLevelInfo : FFMonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Writes no value to the connection-turn input, so it keeps whatever was there before.
+	/// Writes zero or the first entry to every input, the connection-turn input included.
 	/// </summary>
 	public void Reset()
 	{
@@ -223,6 +223,7 @@ public class STSkillLevelInfo : FFMonoBehaviour {
 		m_attackerStatusToggle.value = false;
 		m_applyStatusList.value = "None";
 		m_applyStatusValueInput.value = "0";
+		m_connectionTurnInput.value = "0";
 		
 		m_useEssenceToggle.value = false;
 		m_useEssenceIndexList.value = "None";

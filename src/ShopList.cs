@@ -79,6 +79,7 @@ public class ShopList : MonoBehaviour
 			{
 				m_soldOutSprite.gameObject.SetActive(true);
 				m_enableSprite.gameObject.SetActive(true);
+				m_button.SetEnable(false);
 			}
 			else
 			{

@@ -174,6 +174,13 @@ public class SkillDirectionManager : FFMonoBehaviour
 				m_currTime = 1.0f;
 			}
 		}
+
+		// 연출이 하나도 없으면 바로 끝낸다
+		if (this.m_directionList.Count == 0)
+		{
+			this.m_directionEnd = true;
+			this.m_currTime = 0.0f;
+		}
 	}
 
 	private void ParseInfo(XmlNode node)

@@ -195,6 +195,7 @@ public class SkillInfo
 				}
 			}
 		}
+		m_tileBuffList.Clear();
 	}
 	#endregion
 

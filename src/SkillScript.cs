@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Xml;
+using System.Globalization;
 using System.Collections.Generic;
 
 #region SkillScript
@@ -398,7 +399,7 @@ public class SkillScript
 					}
 				case "Value":
 					{
-						data._value = float.Parse(attr.Value);
+						data._value = float.Parse(attr.Value, CultureInfo.InvariantCulture);
 						break;
 					}
 				case "MaxValue":

@@ -291,6 +291,7 @@ public class STSkillInfo : FFMonoBehaviour
 
         // arrayIndex is the position given to the panel in Init; it must still match the stored
         // list, or the wrong buff is removed.
+        SetData( ref currData, m_level );
         currData._skillLevelData[ m_level - 1 ]._buffList.RemoveAt( arrayIndex );
         ShowData( currData, m_level );
     }

@@ -74,6 +74,7 @@ public class SpriteToolScene : MonoBehaviour {
 		
 		Transform child = m_modelPos.transform.GetChild(0);
 		m_previewModel = child.gameObject;
+		m_aniList.Clear();
 		
 		SetObject();
 	}
@@ -164,6 +165,11 @@ public class SpriteToolScene : MonoBehaviour {
 	
 	void SaveRenderTexture()
 	{
+		if(m_numShot >= m_numX * m_numY)
+		{
+			return;
+		}
+		
 		RenderTexture.active = m_renderTexture;
 		
 		int posX = m_numShot % m_numX;

@@ -69,9 +69,13 @@ public class StageToolClearRewardInfo : MonoBehaviour
         // field.
         if (0 != gold)
             m_goldInput.value = asset.GetItemNum(goldIndex).ToString();
+        else
+            m_goldInput.value = string.Empty;
 
         if (0 != soul)
             m_soulInput.value = asset.GetItemNum(soulIndex).ToString();
+        else
+            m_soulInput.value = string.Empty;
 
         foreach (var item in asset._itemList)
         {

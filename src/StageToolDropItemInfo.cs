@@ -54,8 +54,8 @@ public class StageToolDropItemInfo : MonoBehaviour
         for (int i = 0; i < m_itemGrid.transform.childCount; ++i)
         {
             DungeonDropInfo info = m_itemGrid.transform.GetChild(i).GetComponent<DungeonDropInfo>();
-            // The table is keyed by drop type, so two rows of the same type make Add throw.
-            asset._dropTable.Add(info.dropType, info.chance);
+            // The table is keyed by drop type, so a later row of the same type replaces an earlier one.
+            asset._dropTable[info.dropType] = info.chance;
         }       
     }
 

@@ -454,16 +454,16 @@ public class StageToolScene : FFMonoBehaviour
         if (null == stageData)
             return;
 
-        // Takes the UI values as the Normal rewards before deriving the others from them.
-        Instance.m_clearRewardInfo.SetData(ref stageData._stageReward[(int)StageDifficult.Normal]._clearReward);
-        Instance.m_firstClearRewardInfo.SetData(ref stageData._stageReward[(int)StageDifficult.Normal]._firstClearReward);
-        Instance.m_dropITemInfo.SetData(ref stageData._stageReward[(int)StageDifficult.Normal]._dropAssets);
-        Instance.m_surelyItemInfo.SetData(stageData._stageReward[(int)StageDifficult.Normal]._surelyDropItemList);
+        // Takes the UI values into the stage and its shown difficulty before deriving the others from
+        // Normal; the redraw at the end then shows the derived rewards.
+        Instance.SetData(stageData);
                 
         Instance.SettingDifficultReward(StageDifficult.Hard);
         Instance.SettingDifficultReward(StageDifficult.Hell);
         Instance.SettingDifficultReward(StageDifficult.Impossible);
         Instance.SettingDifficultReward(StageDifficult.OhMyGod);
+
+        Instance.ShowData(stageData);
     }
           
     /// <summary>

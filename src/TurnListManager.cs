@@ -323,10 +323,9 @@ public class TurnListManager : FFMonoBehaviour
         button.SetUnit(addUnit);
         button.Refresh();
 
-        // Assumes the grid's child count equals the index of the entry just added, that is, one
-        // child per existing entry. The button is attached before AddGridChild raises the child
-        // count.
-        m_turnObjectList[m_listObject.transform.childCount]._button = button;
+        // The button is attached to the entry just added, before AddGridChild parents it to the
+        // grid.
+        info._button = button;
         Util.AddGridChild(changeButtonObject, m_listObject);
 
         TurnListSort();

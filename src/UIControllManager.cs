@@ -142,15 +142,24 @@ public class UIControllManager : FFMonoBehaviour
 		// An index of -1 returns the first active and enabled button, scanning slot keys from 0.
 		if(sameButtonArrayIndex == -1)
 		{
-			for (int i = 0; i < m_customButtonList[key]._list.Count; i++)
+			int found = 0;
+			for (int i = 0; found < m_customButtonList[key]._list.Count; i++)
 			{
-				if (!m_customButtonList[key]._list[i].isActiveAndEnabled)
+				CustomButton target;
+				if (!m_customButtonList[key]._list.TryGetValue(i, out target))
+				{
+					continue;
+				}
+				++found;
+
+				if (!target.isActiveAndEnabled)
 				{
 					continue;
 				}
 
-				return m_customButtonList[key]._list[i];
+				return target;
 			}
+			return null;
 		}
 
 		return m_customButtonList[key]._list[sameButtonArrayIndex];

@@ -33,11 +33,16 @@ public class UTAddPanel : GuiPanel
 
     void OKButton()
     {
-        // An empty name is refused; a name that is already in the unit list makes the Add in
-        // AddData throw.
+        // An empty name is refused, and so is a name that is already in the unit list.
         if( m_unitIndexNameInput.value == string.Empty )
         {
             Debug.Log( "유닛인덱스 네임을 입력 해 주세요." );
+            return;
+        }
+
+        if( UTScene.Instance.GetUnitData( m_unitIndexNameInput.value ) != null )
+        {
+            Debug.Log( "Unit index name already exists." );
             return;
         }
 

@@ -1197,6 +1197,7 @@ public class UnitStatus
         if (skill == null)
         {
             Debug.Log("AAAA");
+            return new TileSize();
         }
 
         //해당 스킬 정보에서 필요한 사거리를 구해와서 수치로 표현하도록 한다.

@@ -65,11 +65,17 @@ public class StageToolDropItemInfo : MonoBehaviour
         
         if (0 != asset._gold)        
             m_goldInput.value = asset._gold.ToString();
+        else
+            m_goldInput.value = string.Empty;
         if (0 != asset._soul)
             m_soulInput.value = asset._soul.ToString();
+        else
+            m_soulInput.value = string.Empty;
         // Zero values leave the field empty, and SetData reads an empty field back as 0.
         if (0 != asset._chance)
             m_itemInput.value = asset._chance.ToString();
+        else
+            m_itemInput.value = string.Empty;
         
         foreach (var drop in asset._dropTable)
         {

@@ -264,8 +264,8 @@ public class STSkillInfo : FFMonoBehaviour
         buff._activeMessage = activeMessage;
         buff._targetIndex = ( BuffTargetIndex )Enum.Parse( typeof( BuffTargetIndex ), m_targetIndexList.value );
      
-        // The new buff goes straight into the stored list. Buff panels already shown are rebuilt
-        // from stored data, so unsaved edits in those panels are lost.
+        // The panel's edits are stored first, so the buff panels rebuilt below keep them.
+        SetData( ref currData, m_level );
         currData._skillLevelData[ m_level - 1 ]._buffList.Add( buff );
 
         Util.RemoveGridChild( m_buffListGrid );

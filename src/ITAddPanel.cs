@@ -35,11 +35,16 @@ public class ITAddPanel : GuiPanel
     //--------------------------------------------------
     void OKButton()
     {
-        // An empty name is rejected. A name already in the table is not checked, and AddData would
-        // throw on it.
+        // An empty name is rejected, and so is a name that is already in the table.
         if (this.m_indexNameInput.value == string.Empty)
         {
             Debug.Log("아이템인덱스 네임을 입력 해 주세요.");
+            return;
+        }
+
+        if (ITScene.Instance.GetItemData(this.m_indexNameInput.value) != null)
+        {
+            Debug.Log("Item index name already exists.");
             return;
         }
 

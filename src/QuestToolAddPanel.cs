@@ -35,11 +35,16 @@ public class QuestToolAddPanel : GuiPanel
     //--------------------------------------------------
     void OKButton()
     {
-        // An empty name is rejected. Duplicate names are not checked here, and AddData would throw
-        // on one.
+        // An empty name is rejected, and so is a name that is already in the quest list.
         if (this.m_indexNameInput.value == string.Empty)
         {
             Debug.Log("ㅞ스트인덱스 네임을 입력 해 주세요.");
+            return;
+        }
+
+        if (QuestToolScene.Instance.GetToolData(this.m_indexNameInput.value) != null)
+        {
+            Debug.Log("Quest index name already exists.");
             return;
         }
 

@@ -39,6 +39,12 @@ public class SkillAddPanel : GuiPanel {
 			return;
 		}
 		
+		if(SkillToolScene.Instance.GetSkillData(m_skillIndexNameInput.value) != null)
+		{
+			Debug.Log ("Skill index name already exists.");
+			return;
+		}
+		
 		SkillToolScene.Instance.AddData(m_skillIndex,m_skillIndexNameInput.value,m_skillNameInput.value);
 		
 		ClosePanel();

@@ -34,6 +34,12 @@ public class StageToolAddPanel : GuiPanel {
 			return;
 		}
 		
+		if(StageToolScene.Instance.GetToolData(m_indexNameInput.value) != null)
+		{
+			Debug.Log ("Stage index name already exists.");
+			return;
+		}
+		
 		StageToolScene.Instance.AddData(m_index,m_indexNameInput.value);
 		
 		ClosePanel();

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 /// <summary>
@@ -74,6 +75,10 @@ public class ScriptManager : FFMonoBehaviour
 	{
 		base.Awake();
 		instance = this;
+
+		// The data files write decimals with a dot, so numbers are read and written the same way
+		// whatever the device's language.
+		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 
 		//언어 데이터 로드
 		languageIndex = LoadLanguageData();

@@ -159,6 +159,21 @@ public class ActivityTests
 	}
 
 	[Fact]
+	public void AComposedRuneSoldFromTheGainPanelIsTheRuneThatIsSold()
+	{
+		string runes = "<Rune>" + string.Concat(new[] { "Block", "Critical", "Evade" }.Select((status, i) =>
+			"<Rune Array=\"" + i + "\" ItemIndex=\"30\" ItemGrade=\"Normal\"><Main Array=\"0\" Status=\"" + status + "\" Level=\"10\" /></Rune>")) + "</Rune>";
+		string compose = Lab + "/m_compositeRunePanel/m_enhanceRuneGrid/EnhanceRuneIcon#";
+		string output = Play(Backup(more: runes), out XmlDocument saved, null, "send " + Lab + " OpenPanel", "wait 1", "send " + Lab + " CompositeRune", "wait 1",
+			"send " + compose + "0 EnhanceRuneIconClick", "send " + compose + "1 EnhanceRuneIconClick", "send " + Lab + "/m_compositeRunePanel RuneCompositeOK", "wait 1",
+			"send " + Lab + "/m_gainEnhanceRunePanel SellEnhanceRune", "show UIRoot");
+
+		Assert.Contains("Sold the rune for", output);
+		Assert.Equal("Evade", Saved(saved, "Rune/Rune/Main/@Status"));
+		Assert.Equal(1, saved.SelectNodes("ROOT/Rune/Rune").Count);
+	}
+
+	[Fact]
 	public void A4_AnAdPaysItsRewardAndStartsTheCoolTime()
 	{
 		string output = Play(Backup(), out XmlDocument saved, null,

@@ -103,6 +103,18 @@ public class ToolTests
 	}
 
 	[Fact]
+	public void OnAGermanMachineTheStageToolReadsAndWritesTheTablesDecimalsWithADot()
+	{
+		using (var tool = new HostSession())
+		{
+			// "10.0" read in German is a hundred
+			tool.Settings["LANG"] = "de_DE.UTF-8";
+			tool.Run("StageToolScene", "send StageToolScene SaveButton");
+			Assert.Contains("<DropItem Gold=\"10\" Soul=\"10\" ItemChance=\"0\" />", Row(Data(tool, "StageScriptList.xml"), "BattleBasic1"));
+		}
+	}
+
+	[Fact]
 	public void D4_QuestToolAddsAQuestWithItsRewardAndSaves()
 	{
 		using (var tool = new HostSession())

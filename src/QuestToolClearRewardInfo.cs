@@ -100,7 +100,7 @@ public class QuestToolClearRewardInfo : MonoBehaviour
                 continue;
             }
 
-            GameObject infoObject = ResourceManager.Instance.ClonePrefab("QuestItemInfo") as GameObject;
+            GameObject infoObject = ResourceManager.Instance.ClonePrefab("QuestItemInfo");
             QuestItemInfo info = infoObject.GetComponent<QuestItemInfo>();
             info.SetItem(m_itemRemove, pair.Key, pair.Value._num);
             Util.AddGridChild(infoObject, m_itemGrid);
@@ -143,7 +143,7 @@ public class QuestToolClearRewardInfo : MonoBehaviour
         // The count field must hold a number here, because an empty field makes int.Parse throw.
         int numItem = int.Parse(m_numItemInput.value);
 
-        GameObject itemQuestObject = ResourceManager.Instance.ClonePrefab("QuestItemInfo") as GameObject;
+        GameObject itemQuestObject = ResourceManager.Instance.ClonePrefab("QuestItemInfo");
         QuestItemInfo info = itemQuestObject.GetComponent<QuestItemInfo>();
         info.SetItem(m_itemRemove, itemScript._itemIndex, numItem);
 

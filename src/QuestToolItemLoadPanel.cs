@@ -51,7 +51,7 @@ public class QuestToolItemLoadPanel : GuiPanel
         foreach (KeyValuePair<string, ItemScript> pair in m_list)
         {
             ItemScript itemScript = pair.Value;
-            GameObject loadButtonObject = ResourceManager.Instance.ClonePrefab("CustomButton") as GameObject;
+            GameObject loadButtonObject = ResourceManager.Instance.ClonePrefab("CustomButton");
             // The button's object name holds the index name; the click handler and the type filter
             // read it back from there.
             loadButtonObject.name = itemScript._itemIndexName;

@@ -41,7 +41,7 @@ public class QuestToolLoadPanel : GuiPanel
         foreach (KeyValuePair<string, QuestScript> pair in m_list)
         {
             QuestScript questScript = pair.Value;
-            GameObject loadButtonObject = ResourceManager.Instance.ClonePrefab("CustomButton") as GameObject;
+            GameObject loadButtonObject = ResourceManager.Instance.ClonePrefab("CustomButton");
             // The object name holds the index name so GetToolData can look the quest up during
             // filtering.
             loadButtonObject.name = questScript._questIndexName;

@@ -49,7 +49,7 @@ public class ShopToolItemLoadPanel : GuiPanel
         foreach (KeyValuePair<string, ItemScript> pair in m_list)
         {
             ItemScript itemScript = pair.Value;
-            GameObject loadButtonObject = ResourceManager.Instance.ClonePrefab("CustomButton") as GameObject;
+            GameObject loadButtonObject = ResourceManager.Instance.ClonePrefab("CustomButton");
             // The object name holds the index name, used both for the result of a click and for
             // filtering by type.
             loadButtonObject.name = itemScript._itemIndexName;

@@ -78,7 +78,7 @@ public class StrengthenRunePanel : GuiPanel
 		if(m_endEffect == true)
 			return;
 	
-		m_strengthenSlider.value = (float)(((float)m_currChanceValue)/100.0f);
+		m_strengthenSlider.value = m_currChanceValue / 100.0f;
 		
 		if(m_currChanceValue >= m_effectChanceValue)
 		{

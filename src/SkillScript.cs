@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Xml;
-using System.Globalization;
 using System.Collections.Generic;
 
 #region SkillScript
@@ -399,7 +398,7 @@ public class SkillScript
 					}
 				case "Value":
 					{
-						data._value = float.Parse(attr.Value, CultureInfo.InvariantCulture);
+						data._value = float.Parse(attr.Value);
 						break;
 					}
 				case "MaxValue":

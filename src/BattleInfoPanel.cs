@@ -171,6 +171,11 @@ public class BattleInfoPanel : GuiPanel
       // Shield is scaled against max health, so 40 shield on 200 max HP gives 0.2.
       m_playerShieldSlider.value = m_owner.unitStatus._shield / m_owner.unitStatus.GetStatusValue( StatusIndex.MaxHealthPoint );
     }
+    else
+    {
+      m_playerShieldLabel.SetText( string.Empty );
+      m_playerShieldSlider.value = 0;
+    }
     
     m_owner.m_statusBar.Refresh();
     m_playerGrid.SetSmartStat( m_owner.unitStatus, true );

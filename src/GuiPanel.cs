@@ -83,15 +83,16 @@ public class GuiPanel : FFMonoBehaviour
 
 	public virtual void ClosePanel()
 	{
-		if (m_noBlockButton)
-		{
-			UIControllManager.Instance.BlockClick(true, string.Empty);
-		}
-
-		// A panel that is not shown gets no hide tween and no RemoveGuiPanel.
+		// A panel that is not shown gets no hide tween and no RemoveGuiPanel, so it blocks no
+		// clicks either: only the hide tween's end would free them.
 		if (!this.m_show)
 		{
 			return;
+		}
+
+		if (m_noBlockButton)
+		{
+			UIControllManager.Instance.BlockClick(true, string.Empty);
 		}
 
 		if (this.m_backPanel)

@@ -163,7 +163,7 @@ public class BattleTests
 
 /// <summary>
 /// The rules the battle jobs rest on, in BattleAiTests' battle run in this process: path finding,
-/// the turn order, damage, end conditions, the cost of entering a stage and the Masu dungeon's opening after a battle.
+/// the turn order, damage, a hidden panel's close, end conditions, the cost of entering a stage and the Masu dungeon's opening after a battle.
 /// </summary>
 [Collection("BattleInProcess")]
 public class BattleRuleTests : IClassFixture<BattleAiTests.Battle>
@@ -251,10 +251,24 @@ public class BattleRuleTests : IClassFixture<BattleAiTests.Battle>
 		float max = gob.unitStatus.GetStatusValue(StatusIndex.MaxHealthPoint);
 		gob.unitStatus._currHp = max;
 		gob.unitStatus._shield = 10;
+		BattleScene.Instance.StartTurn(gob);
+		BattleInfoPanel.Instance.OpenPanel();
+		Assert.Equal("10", BattleInfoPanel.Instance.m_playerShieldLabel.GetText());
 		gob.SetDamage(25, atk);
 		Assert.Equal(max - 15, gob.unitStatus._currHp);
+		// the HUD no longer shows the spent shield
+		BattleInfoPanel.Instance.RefreshOwner();
+		Assert.Equal("", BattleInfoPanel.Instance.m_playerShieldLabel.GetText());
 		gob.SetDamage(-1000, atk);
 		Assert.Equal(max, gob.unitStatus._currHp);
+	}
+
+	[Fact]
+	public void ClosingAPanelThatIsNotShownLeavesClicksFree()
+	{
+		UIControllManager.Instance.BlockClick(false);
+		BattleScene.Instance.m_optionPanel.ClosePanel();
+		Assert.False(UIControllManager.Instance._blockClick);
 	}
 
 	[Fact]

@@ -804,8 +804,7 @@ public class BattleMapTool : FFMonoBehaviour
 						childElement.SetAttribute ("index", string.Format ("{0}", tileObject.terrainType));
 						childElement.SetAttribute ("level", string.Format ("{0}", tileObject.GetLevel ()));
 						
-						// If several spawns of one kind share a tile, SetAttribute overwrites, so
-						// only the highest index is written.
+						// A tile holds at most one spawn of each kind, as the placement methods keep it.
 						for (int k = 0;k < m_playerGen.Length;++k)
 						{
 							if (m_playerGen [k] == null)
@@ -1136,8 +1135,9 @@ public class BattleMapTool : FFMonoBehaviour
 	}
 	
 	/// <summary>
-	/// Puts a player spawn on the selected tile, in the lowest free slot. When all 20 slots are
-	/// taken, nothing happens and the popup stays open.
+	/// Puts a player spawn on the selected tile, in the lowest free slot. When the tile already
+	/// holds one (the map file keeps one index of each kind a tile) or all 20 slots are taken,
+	/// nothing happens and the popup stays open.
 	/// </summary>
 	public void PlayerGen()
 	{
@@ -1152,6 +1152,11 @@ public class BattleMapTool : FFMonoBehaviour
 		}
 		
 		BattleMapToolTile tileObject = (BattleMapToolTile)m_clickObject;
+		if (System.Array.Exists (m_playerGen, placed => placed != null && placed.parentTile == tileObject))
+		{
+			return;
+		}
+		
 		int index = 0;
 		
 		for (index = 0;index < m_playerGen.Length;++index)
@@ -1198,6 +1203,11 @@ public class BattleMapTool : FFMonoBehaviour
 		}
 		
 		BattleMapToolTile tileObject = (BattleMapToolTile)m_clickObject;
+		if (System.Array.Exists (m_npcGen, placed => placed != null && placed.parentTile == tileObject))
+		{
+			return;
+		}
+		
 		int index = 0;
 		
 		for (index = 0;index < m_npcGen.Length;++index)
@@ -1243,6 +1253,11 @@ public class BattleMapTool : FFMonoBehaviour
 		}
 		
 		BattleMapToolTile tileObject = (BattleMapToolTile)m_clickObject;
+		if (System.Array.Exists (m_enemyGen, placed => placed != null && placed.parentTile == tileObject))
+		{
+			return;
+		}
+		
 		int index = 0;
 		
 		for (index = 0;index < m_enemyGen.Length;++index)
@@ -1289,6 +1304,11 @@ public class BattleMapTool : FFMonoBehaviour
 		}
 		
 		BattleMapToolTile tileObject = (BattleMapToolTile)m_clickObject;
+		if (System.Array.Exists (m_wayPoint, placed => placed != null && placed.parentTile == tileObject))
+		{
+			return;
+		}
+		
 		int index = 0;
 		
 		for (index = 0;index < m_wayPoint.Length;++index)

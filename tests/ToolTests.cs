@@ -238,7 +238,7 @@ public class ToolTests
 	}
 
 	[Fact]
-	public void MapToolDeletingASpawnFreesItsSlotSavingNeedsALoadedMapAndAPropKeepsItsTurn()
+	public void MapToolDeletingASpawnFreesItsSlotATileTakesOneSpawnOfAKindSavingNeedsALoadedMapAndAPropKeepsItsTurn()
 	{
 		using (var tool = new HostSession())
 		{
@@ -256,6 +256,11 @@ public class ToolTests
 			WriteData(tool, "Map/BattleBasic1.xml", map.Replace("<OBJECT />", "<OBJECT><OBJ name=\"Rock01\" x=\"1.2\" y=\"0\" z=\"0\" angle=\"90\" /></OBJECT>"));
 			tool.Run(Map, With(LoadMap, "tap Rock01", "tap Rock01", "send BattleMapTool/m_objectPopupMenu RotateObject", "send BattleMapTool Save"));
 			Assert.Contains("<OBJ name=\"Rock01\" x=\"1.2\" y=\"0\" z=\"0\" angle=\"180\" />", Data(tool, "Map/BattleBasic1.xml"));
+
+			// a second npc spawn on the first tile is refused, so the next one takes the next slot on the next tile
+			tool.Run(Map, With(LoadMap, Tile, "send BattleMapTool NpcGen", "tap BattleMapTool/m_tileListObject/MapTile#1", "send BattleMapTool NpcGen", "send BattleMapTool Save"));
+			Assert.Contains("<TILE x=\"0\" y=\"0\" index=\"None\" level=\"1\" npcgen=\"0\" />\n    <TILE x=\"1\" y=\"0\" index=\"None\" level=\"1\" npcgen=\"1\" />",
+				Data(tool, "Map/BattleBasic1.xml"));
 		}
 	}
 

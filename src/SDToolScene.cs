@@ -232,12 +232,13 @@ public class SDToolScene : FFMonoBehaviour {
 			GameObject unitObject = ResourceManager.Instance.ClonePrefab("Unit");
 			unitObject.transform.position = m_clickObject.pos;
 			m_defender = unitObject.GetComponent<Unit>();
-			m_defender.Init(Util.ChangeFromUnitNameToUnitIndex("OrcWarrior"), m_clickObject, 1, 1, TeamIndex.ENEMY);
-			m_defender.SetTrail(true);
-			m_defender.SetTrail(false);
-
-			m_defender._moveTile = m_clickObject;
 		}
+
+		m_defender.Init(Util.ChangeFromUnitNameToUnitIndex("OrcWarrior"), m_clickObject, 1, 1, TeamIndex.ENEMY);
+		m_defender.SetTrail(true);
+		m_defender.SetTrail(false);
+
+		m_defender._moveTile = m_clickObject;
 
 		m_tilePopupMenu.Show(false);
 

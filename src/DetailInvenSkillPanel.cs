@@ -74,7 +74,10 @@ public class DetailInvenSkillPanel : Prefab2D
 		// use the general icon atlas.
 		if(m_script._itemType == ItemType.SoulStone)
 		{
+			// The overlay is the stone's grade, the digit after the first "_": "Abc_3" gives SoulStone3.
+			int index = m_script._itemIndexName.IndexOf("_");
 			m_soulStoneSprite.gameObject.SetActive(true);
+			m_soulStoneSprite.spriteName = string.Format("SoulStone{0}", int.Parse(m_script._itemIndexName.Substring(index + 1, 1)));
 			m_itemIconSprite.atlas = ResourceManager.Instance.GetAtlas("CharacterIcon_Atlas");
 		}
 		else

@@ -183,8 +183,8 @@ public class ShopPanel : GuiPanel
 		if(m_category == ShopCategory.Cash)
 		{
             m_texInfoSprite.gameObject.SetActive(true);
-			// Cash slots are placed by product enum order, not list order. When no product id
-			// matches, index ends at Count and the lookup goes past the list.
+			// Cash slots are placed by product enum order, not list order. A product that the
+			// store did not list leaves its slot hidden.
 			for(CashPruductIndex i = CashPruductIndex.crystal50; i < CashPruductIndex.Max; i++)
 			{
 				int index = 0;
@@ -194,6 +194,10 @@ public class ShopPanel : GuiPanel
 					{
 						break;
 					}
+				}
+				if(index == shopInfoList.Count)
+				{
+					continue;
 				}
 				m_shopList[(int)i].SetShopInfo(index, shopInfoList[index]);
 				m_shopList[(int)i].SetActive(true);
